@@ -175,7 +175,7 @@ namespace DraviTia
                 aesProvider.Padding = PaddingMode.None;
 
                 //Convert the string to Byte Array
-                byte[] cipherBytes = Encoding.Default.GetBytes(text);
+                byte[] cipherBytes = StringToByteArray(text);
 
                 //Create a Byte Array and read the vector from the start of encrypt string
                 byte[] aesIV = new byte[16];
