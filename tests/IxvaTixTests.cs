@@ -68,6 +68,43 @@ public class IxvaTixTests
     }
 
     [Fact]
+    public void Pessoa_completa_com_acompanhantes_e_cartoes_completos()
+    {
+        byte[] faixas = new byte[49 * 8];
+        faixas[faixas.Length - 1] = 0x11;
+        byte[] acompanhante = Encoding.ASCII.GetBytes("00000000000000000000077");
+        Array.Reverse(acompanhante);
+        byte[] buf = Cat(Encoding.ASCII.GetBytes("000000000000000000042  "), Be(0, 4), Be(100, 4), Be(0, 4), Be(200, 4),
+            new byte[] { 1, 0, 1, 0 }, Be(1, 2), Be(2, 2), Be(3, 2), Be(4, 2), faixas, new byte[] { 1, 2, 3 },
+            Str("Maria"), Str("012345678901"), Be(1, 2), acompanhante,
+            new byte[] { 1 }, Be(0, 4), Be(99, 4), new byte[] { 2, 1, 0 }, Be(0, 4), Be(10, 4), Be(0, 4), Be(20, 4));
+        Person p = new Person(ref buf, true);
+        Assert.Equal(100UL, p.StartRemoval);
+        Assert.Equal(200UL, p.EndRemoval);
+        Assert.True(p.VerifyRemoval);
+        Assert.False(p.VerifyPermission);
+        Assert.Equal(4, p.HollyDayPermission);
+        Assert.Equal(3, p.ActualLevel);
+        Assert.Equal("Maria", p.Name);
+        Assert.Equal("00000000000000000000077", Assert.Single(p.LstEscortedPerson).EscortedPersonId);
+        Card c = Assert.Single(p.LstCard);
+        Assert.Equal(new object[] { 99UL, (byte)2, (byte)1, 10UL, 20UL }, new object[] { c.CardID, c.Technology, c.Situation, c.StartValidity, c.EndValidity });
+        Assert.Empty(buf);
+    }
+
+    [Fact]
+    public void Evento_de_recurso_com_hora_de_hoje()
+    {
+        ResourceEvent r = new ResourceEvent(258, "14:30", 80, 2);
+        Assert.Equal(new byte[] { 0, 0, 1, 2 }, r.DeviceId);
+        byte[] data = (byte[])r.EventDate.Clone();
+        Array.Reverse(data);
+        Assert.Equal(Ferramentas.DotNetToUnix(DateTime.Today.AddHours(14.5)), BitConverter.ToInt32(data, 0));
+        Assert.Equal(new byte[] { 253, 80, 2 }, new[] { r.GmtOffSet, r.ResourcePercent, r.ResourceType });
+        Assert.Equal(new DateTime(1970, 1, 1, 3, 0, 0), Ferramentas.UnixToDotNet((uint)Ferramentas.DotNetToUnix(new DateTime(1970, 1, 1))));
+    }
+
+    [Fact]
     public void Evento_de_acesso_de_uma_linha_AFD()
     {
         string linha = "000000123" + "3" + "13122026" + "0815" + "012345678901";
@@ -79,5 +116,15 @@ public class IxvaTixTests
         Array.Reverse(data);
         Assert.Equal(Ferramentas.DotNetToUnix(new DateTime(2026, 12, 13, 8, 15, 0)), BitConverter.ToInt32(data, 0));
         Assert.Equal(253, e.GMTOffset);
+    }
+}
+
+public class ResourceSeniorTests
+{
+    [Fact]
+    public void Textos_vem_do_recurso_embutido()
+    {
+        Assert.Equal("Iniciando envio das configurações para o REP {0}", BrimeNo.IxvaTix.Properties.ResourceSenior.BI_ENVIANDO_CONFIGS_REP);
+        Assert.Equal("Driver conectado com sucesso", BrimeNo.IxvaTix.Properties.ResourceSenior.msgDRIVER_CONECTADO_COM_SUCESSO);
     }
 }
