@@ -113,7 +113,7 @@ namespace Ixveren
                 string[] args = Environment.GetCommandLineArgs();
                 int argc = args.Length;
 
-                if (argc < 3)
+                if (argc < 6)
                 {
                     this.setStatus(true, "Parametros inválidos");
                 }
@@ -131,10 +131,8 @@ namespace Ixveren
                     funcRep r = new funcRep(this);
                     string tipo = args[1].ToString();
                     string ip = args[2].ToString();
-                    // Positional arguments are read without checking length; argc is only checked
-                    // against 3, so fewer than six arguments throw IndexOutOfRangeException here
-                    // or below and fall to the outer catch, which logs the message and still
-                    // starts the exit countdown.
+                    // The five positional arguments are present (argc was checked above); an
+                    // option's own values (args[6], args[7]) are read without checking.
                     int porta = int.Parse(args[3]);
                     uint timeout = uint.Parse(args[4]);
                     string opcao = args[5];
@@ -192,24 +190,23 @@ namespace Ixveren
                                 {
                                     this.setStatus(false, "Receber Status");
                                     int qtdFunc = 0;
-                                    r.rep.CarregarUsuarios(false, ref qtdFunc);
+                                    r.rep.CarregarUsuarios(false, out qtdFunc);
                                     List<string> statusinfo = new List<string>();
                                     statusinfo.Add("Registros:" + r.nsr_atual.ToString());
                                     float bobina = 0;
                                     if (r.restante_bobina != 0)
                                     {
-                                        // Both operands appear ixverenl here, so the division
-                                        // truncates before the float conversion: 1234 becomes 123,
-                                        // shown as "123.00" metros.
-                                        bobina = r.restante_bobina / 10;
+                                        // The device reports tenths of a metre: 1234 is shown as
+                                        // "123.40" metros.
+                                        bobina = r.restante_bobina / 10f;
                                     }
                                     statusinfo.Add("Bobina:" + bobina.ToString("0.00") + " metros");
                                     statusinfo.Add("Funcionários:" + qtdFunc.ToString());
 
                                     string strarq = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + "\\REP\\Status.txt";
-                                    // The REP folder must already exist; WriteAllLines does not
-                                    // create directories and throws DirectoryNotFoundException
-                                    // into the outer catch.
+                                    // WriteAllLines does not create directories, so the REP
+                                    // folder is created first.
+                                    Directory.CreateDirectory(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + "\\REP");
                                     File.Delete(strarq);
                                     File.WriteAllLines(strarq, statusinfo.ToArray(), Encoding.GetEncoding("iso-8859-1"));
                                     this.setLog("Status recebido com sucesso!");
@@ -274,7 +271,7 @@ namespace Ixveren
                             {
                                 this.setStatus(false, "Enviando dados do empregador");
                                 this.setLog("Enviando dados do Empregador");
-                                if (r.enviaDadosEmp(args[6]))
+                                if (r.enviaDadosEmp(args[6], isIDClass))
                                 {
                                     this.setStatus(false, "Dados do empregador enviados.");
                                     this.setLog("Empregador atualizado com sucesso!");
@@ -291,7 +288,7 @@ namespace Ixveren
                             {
                                 this.setStatus(false,"Enviando dados de funcionários...");
                                 pb.Visible = true;
-                                if (r.enviaDadosFunc(args[6], pb, isIDClass))
+                                if (r.enviaDadosFunc(args[6], pb, isIDClass, false))
                                 {
                                     this.setStatus(false, "Dados dos funcionários enviados.");
                                 }
@@ -415,6 +412,24 @@ namespace Ixveren
                                 }
                                 pb.Visible = false;
                                 this.setLog("Envio de digitais concluído!");
+                            }
+                            else if (Functions.comparaStr(opcao, "BACKUPFACES") || Functions.comparaStr(opcao, "BACKUPFACESID"))
+                            {
+                                this.setLog("Backup de faces iniciado");
+                                bool ok = Functions.comparaStr(opcao, "BACKUPFACES") ? r.backupFaces(args[6], pb) : r.backupFacesID(args[6], pb, long.Parse(args[7]));
+                                this.setStatus(!ok, ok ? "Backup de faces concluído!" : "Falha ao salvar faces: " + r.getErro());
+                                this.setLog("Arquivo de faces gerado em: " + args[6]);
+                            }
+                            else if (Functions.comparaStr(opcao, "REMOVEFACESID"))
+                            {
+                                bool ok = r.removeFacesID(long.Parse(args[6]));
+                                this.setStatus(!ok, ok ? "Face removida." : "Falha ao remover face: " + r.getErro());
+                            }
+                            else if (Functions.comparaStr(opcao, "RESTOREFACES"))
+                            {
+                                this.setLog("Restore de faces iniciado. Arquivo: " + args[6]);
+                                bool ok = r.restoreFaces(args[6], pb);
+                                this.setStatus(!ok, ok ? "Faces enviadas." : "Falha ao enviar faces: " + r.getErro());
                             }
                         }
                         else

@@ -177,7 +177,7 @@ namespace ixverenIDClass
                      {
                          int t = 0;
                          // Position 6 is the output file and position 7 the first NSR to collect;
-                         // t counts every line read, not only the ones written.
+                         // t counts the type-3 lines written.
                          if (fRep.getAfd(par[6],int.Parse(par[7]),out t))
                          {
                              pb.Value = pb.Maximum;

@@ -56,7 +56,7 @@ namespace ixverenIDClass
 
 
         /// <summary>
-        /// The iDClass credentials must be set before Conectar; only erConectado counts as success.
+        /// The iDClass credentials must be set before Conectar; only OK counts as success.
         /// </summary>
         public bool conecta(String ip,int porta,uint chave,String login,String password)
         {
@@ -67,7 +67,7 @@ namespace ixverenIDClass
             }
  
             RepCid.ErrosRep r = rep.Conectar(ip, porta, chave);
-            if (r == RepCid.ErrosRep.erConectado)
+            if (r == RepCid.ErrosRep.OK)
                 return true;
             else
                 return false;
@@ -120,7 +120,7 @@ namespace ixverenIDClass
             else
                 return false;
 
-            if ((tip > 0) && (rep.GravarEmpregador(num, tip, rzSocial, cei, local, ref ret))) 
+            if ((tip > 0) && (rep.GravarEmpregador(num, tip, rzSocial, cei, local, out ret))) 
                 return true;
             else
                 return false;
@@ -144,19 +144,19 @@ namespace ixverenIDClass
             try
             {
 
-                if (!rep.BuscarAFD(nsrInicial))
+                if (!rep.BuscarAFD(nsrInicial, false))
                     return false;
 
 
 
 
                 file = new StreamWriter(fileName, false, Encoding.GetEncoding(1252));
-                while (rep.LerAFD(ref linha))
+                while (rep.LerAFD(out linha))
                 {
-                    cont++;
                     var tipo = linha.Substring(9, 1);
                     if (String.Equals(tipo, "3", StringComparison.InvariantCultureIgnoreCase))
                     {
+                        cont++;
                         file.Write(linha);
                         file.Flush();
                     }
@@ -225,11 +225,11 @@ namespace ixverenIDClass
                         }
                         // The fourth column is passed both as the numeric code and as the barcode
                         // text.
-                        rep.GravarUsuario(pis, campos[2], codigo, senha, campos[3], int.Parse(campos[4]), priv, ref ret1);
+                        rep.GravarUsuario(pis, campos[2], codigo, senha, campos[3], uint.Parse(campos[4]), priv, out ret1);
                     }
                     else
                         {
-                        rep.RemoverUsuario(pis, ref ret1);
+                        rep.RemoverUsuario(pis, out ret1);
                         // Removal result is overwritten, so removing an unknown PIS never fails
                         // the batch.
                         ret1 = true;                    
@@ -242,7 +242,8 @@ namespace ixverenIDClass
                         ret = sucesso;
 
                 linha = file.ReadLine();
-                pb.Value += 1;
+                if (pb.Value < pb.Maximum)
+                    pb.Value += 1;
             }
             return ret;
         }
@@ -255,7 +256,7 @@ namespace ixverenIDClass
         {
             int t = 0;
 
-            if (!rep.CarregarUsuarios(false, ref t))
+            if (!rep.CarregarUsuarios(false, out t))
                 return false;
 
 
@@ -274,12 +275,12 @@ namespace ixverenIDClass
                  
                  int nd = 0;
 
-                 rep.CarregarTemplatesUsuario(long.Parse(r["PIS"].ToString()), ref nd);
+                 rep.CarregarTemplatesUsuario(long.Parse(r["PIS"].ToString()), out nd);
                  if (nd > 0)
                  {
                      String txtD = null;
 
-                     while (rep.LerTemplateStr(ref txtD))
+                     while (rep.LerTemplateStr(out txtD))
                      {
                          String linha = r["PIS"].ToString() + ";" + txtD;
                          file.WriteLine(linha);
@@ -287,7 +288,8 @@ namespace ixverenIDClass
                      }
                  }
                 
-                 pb.Value += 1;
+                 if (pb.Value < pb.Maximum)
+                     pb.Value += 1;
              }
              file.Close();
              return true;
@@ -319,14 +321,15 @@ namespace ixverenIDClass
                 {
                     if (lst.IndexOf(campos[0]) < 0)
                     {
-                        rep.ApagarTemplatesUsuario(long.Parse(campos[0]), ref ret1);
+                        rep.ApagarTemplatesUsuario(long.Parse(campos[0]), out ret1);
                         lst.Add(campos[0]);
                     }
                 
                 
-                    rep.GravarTemplateUsuarioStr(long.Parse(campos[0]), campos[1], ref ret);
+                    rep.GravarTemplateUsuarioStr(long.Parse(campos[0]), campos[1], out ret);
                 }
-                pb.Value += 1;
+                if (pb.Value < pb.Maximum)
+                    pb.Value += 1;
                 linha = file.ReadLine();
             }
             file.Close();
@@ -340,7 +343,7 @@ namespace ixverenIDClass
         {
             int t = 0;
             bool ret=true;
-            if (!rep.CarregarUsuarios(false, ref t))
+            if (!rep.CarregarUsuarios(false, out t))
                 return false;
 
             pb.Maximum = t;
@@ -348,8 +351,9 @@ namespace ixverenIDClass
             {
                 DataRow r = rep.Usuarios.Rows[i];
                 
-                rep.RemoverUsuario(long.Parse(r["PIS"].ToString()), ref ret);
-                pb.Value += 1;
+                rep.RemoverUsuario(long.Parse(r["PIS"].ToString()), out ret);
+                if (pb.Value < pb.Maximum)
+                    pb.Value += 1;
             }
             return ret;
         }
