@@ -79,7 +79,7 @@ public class IxverenIDClassTests
         p.Escrever("func.txt", "W;012345678901;Ana;321;4441;S;111;S", "W;012345678902;Bia;322;4442;N;222;N");
         using (var proc = p.Iniciar("U", "0", "0", "0", "ENVFUNCIONARIO", p.Arquivo("func.txt")))
         {
-            Programa.Teclar("Browse For Folder", Programa.PastaPessoal);
+            Programa.EscolherPasta(true);
             Assert.True(proc.WaitForExit(60000));
         }
         using (var u = new BinaryReader(File.OpenRead(p.Arquivo("usuarios.dat"))))
@@ -88,7 +88,7 @@ public class IxverenIDClassTests
 
         using (var proc = p.Iniciar("sozinho"))
         {
-            Programa.Teclar("Erro", "Return");
+            Programa.Teclar("^Erro$", "Return");
             Assert.True(proc.WaitForExit(30000));
         }
     }

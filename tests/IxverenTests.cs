@@ -39,7 +39,7 @@ public class IxverenTests
 
     public IxverenTests() { p = d.Programa("005_Ixveren", "Ixveren.exe"); }
 
-    string Log() => File.ReadAllText(Directory.GetFiles(p.Pasta, "IxverenControlID_*.log").Single(), Encoding.UTF8);
+    string Log() => p.Log("IxverenControlID_");
 
     static readonly string[] Funcionarios = { "I;012345678901;José da Silva;123;5551;S;999;S", "I;012345678902;Maria;124;;N;888;N", "I;012345678903;Pedro;125;7777;N;777;S" };
 
@@ -138,7 +138,7 @@ public class IxverenTests
         p.Escrever("Digitais.dig", "12345678901;QUJDRA==");
         using (var proc = p.Iniciar("U", "0", "0", "0", "ENVFUNCIONARIO", p.Arquivo("func.txt")))
         {
-            Programa.Teclar("Browse For Folder", Programa.PastaPessoal);   // the last node, "Personal": HOME, here the test's folder
+            Programa.EscolherPasta(true);
             Assert.True(proc.WaitForExit(60000));
         }
         using (var u = new BinaryReader(File.OpenRead(p.Arquivo("usuarios.dat"))))

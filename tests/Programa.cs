@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Threading;
 
@@ -55,30 +56,67 @@ sealed class Programa
 
     public string Ler(string nome) => File.Exists(Arquivo(nome)) ? File.ReadAllText(Arquivo(nome), Latin1) : "";
 
+    /// <summary>The day's log file beside the program (UTF-8).</summary>
+    public string Log(string prefixo) =>
+        string.Concat(Directory.GetFiles(Pasta, prefixo + "*.log").Select(f => File.ReadAllText(f, Encoding.UTF8)));
+
     public void Escrever(string nome, params string[] linhas) =>
         File.WriteAllText(Arquivo(nome), string.Join("\r\n", linhas) + "\r\n", Latin1);
 
-    /// <summary>Waits for a window with this title on the tests' display and sends it keys.</summary>
-    public static readonly string[] PastaPessoal = { "Down", "Down", "Down", "Down", "Down", "Down", "Down", "Down", "Return" };
-    public static void Teclar(string janela, params string[] teclas)
+    /// <summary>Waits for a window whose title matches the pattern (anchor it: every control is a window) on the tests' display.</summary>
+    public static string Janela(string titulo)
     {
-        for (int i = 0; i < 60; i++)
+        for (int i = 0; i < 120; i++)
         {
-            string id = Saida("xdotool", "search --name \"" + janela + "\"").Trim().Split('\n')[0];
+            string id = Saida("xdotool", "search --name \"" + titulo + "\"").Trim().Split('\n')[0];
             if (id != "")
             {
                 Thread.Sleep(1000);
                 Saida("xdotool", "windowactivate --sync " + id);
-                foreach (string t in teclas)
-                {
-                    Saida("xdotool", "key " + t);
-                    Thread.Sleep(300);
-                }
-                return;
+                return id;
             }
             Thread.Sleep(500);
         }
-        throw new TimeoutException("janela não apareceu: " + janela);
+        throw new TimeoutException("janela não apareceu: " + titulo);
+    }
+
+    /// <summary>
+    /// Picks "Personal" (HOME, here the test's folder) in the folder dialog: the last node when it is
+    /// rooted at My Computer, the second when rooted at the Desktop. A click on the tree's blank
+    /// area gives it the keyboard first.
+    /// </summary>
+    public static void EscolherPasta(bool ultimaPasta)
+    {
+        Clicar("^Browse For Folder$", 150, 250);
+        if (ultimaPasta)
+            Teclar(null, "End", "Return");
+        else
+            Teclar(null, "Home", "Down", "Return");
+    }
+
+    /// <summary>Sends keys to the window (xdotool key names); with no title, to the window that has the focus.</summary>
+    public static void Teclar(string titulo, params string[] teclas)
+    {
+        if (titulo != null)
+            Janela(titulo);
+        foreach (string t in teclas)
+        {
+            Saida("xdotool", "key " + t);
+            Thread.Sleep(300);
+        }
+    }
+
+    /// <summary>Clicks at a point of the window, relative to its top left corner.</summary>
+    public static void Clicar(string titulo, int x, int y)
+    {
+        Saida("xdotool", "mousemove --window " + Janela(titulo) + " " + x + " " + y + " click 1");
+        Thread.Sleep(1000);
+    }
+
+    public static void Digitar(string titulo, string texto)
+    {
+        Janela(titulo);
+        Saida("xdotool", "type --delay 30 \"" + texto + "\"");
     }
 
     static string Saida(string cmd, string args)

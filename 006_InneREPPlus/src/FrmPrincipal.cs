@@ -999,9 +999,9 @@ namespace InneREPPlus
             {
                 parametro = linha.Split(';');
                 
-                // The check allows 7 fields but then reads index 7, so a line needs at least 8
-                // fields. A line with exactly 7 throws and ends the whole import.
-                if ((parametro.Length >= 7) && (parametro[7].ToLower() != "e")) 
+                // Field 7 marks the exclusion, so a line needs at least 8 fields; shorter lines
+                // are skipped.
+                if ((parametro.Length >= 8) && (parametro[7].ToLower() != "e")) 
                 {
                
                     Boolean forcaDigital = (parametro[3] == "S") ? true : false;
@@ -1085,7 +1085,7 @@ namespace InneREPPlus
 
                         }
 
-                } else if ((parametro.Length >= 7) && (parametro[7].ToLower() == "e")) 
+                } else if ((parametro.Length >= 8) && (parametro[7].ToLower() == "e")) 
                 {
                     delall = true;
                 }

@@ -234,7 +234,7 @@ namespace InneREPPlus
             this.dgvTemplates.DataMember = this.dataSettemplate.Tables[0].ToString();
             this.dgvTemplates.Columns["PIS"].AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCellsExceptHeader;
             this.dgvTemplates.Columns["Resultado"].AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
-            this.dgvTemplates.Columns["selecionar"].AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
+            this.dgvTemplates.Columns["Selecionar"].AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
         }
 
         private void button5_Click(object sender, EventArgs e)

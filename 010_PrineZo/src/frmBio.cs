@@ -115,8 +115,8 @@ namespace PrineZo
             {
                 int resultado = -1;
 
-                // Polls until GerenciamentoBio returns something other than 0, 4 or -1. Only a 0
-                // from the last call inside the loop lets the templates be read below.
+                // Polls while GerenciamentoBio returns 4 or -1 (still working). Only a final 0 lets
+                // the templates be read below.
                 do
                 {
                     Application.DoEvents();
@@ -124,7 +124,7 @@ namespace PrineZo
                     resultado = ret;
                     Application.DoEvents();
                     System.Threading.Thread.Sleep(1);
-                } while (resultado == 0 || resultado == 4 || resultado == -1);
+                } while (resultado == 4 || resultado == -1);
 
                 if (ret == 0)//receber templates da nova lista.
                 {
@@ -245,7 +245,7 @@ namespace PrineZo
 
             dgvTemplates.Columns["Cartão"].AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCellsExceptHeader;
             dgvTemplates.Columns["Resultado"].AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
-            dgvTemplates.Columns["selecionar"].AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
+            dgvTemplates.Columns["Selecionar"].AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
         }
 
         private void button5_Click(object sender, EventArgs e)
@@ -315,14 +315,14 @@ namespace PrineZo
                     setStatus("Excluíndo digitais do equipamento...");
                     pb.Visible = false;
 
-                    // Same polling rule as the read: it stops on any return other than 0, 4 or -1.
+                    // Same polling rule as the read: it repeats while the return is 4 or -1.
                     do
                     {
                         resultado = innerRep.GerenciamentoBio(3);
                         resp = resultado;
                         Application.DoEvents();
                         System.Threading.Thread.Sleep(10);
-                    } while (resp == 0 || resp == 4 || resp == -1);
+                    } while (resp == 4 || resp == -1);
 
                     if (resultado == 0)//receber resultado
                     {
@@ -451,7 +451,7 @@ namespace PrineZo
 
                     Application.DoEvents();
                     System.Threading.Thread.Sleep(300);
-                } while (resp == 0 || resp == 4 || resp == -1);
+                } while (resp == 4 || resp == -1);
             }
 
             // Reads one result per queued ID. An ID without a matching row is skipped by
