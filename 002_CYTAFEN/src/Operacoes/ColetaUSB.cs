@@ -61,6 +61,9 @@ namespace CYTAFEN.Operacoes
                     return RetornoDefs.RETORNO_OK;
                 }
 
+                // The destination is checked once, before any file is moved; an invalid folder ends
+                // the operation in the outer catch.
+                string pastaDestino = ObterPastaDestino();
                 AtribuirProgressoMaximo(arquivosColeta.Length);                
                 foreach (FileInfo arquivoColeta in arquivosColeta)
                 {
@@ -68,9 +71,8 @@ namespace CYTAFEN.Operacoes
                     try
                     {
                         // Copy first and delete only after the copy succeeds, so a failed copy
-                        // leaves the file on the stick. The destination is re-checked per file and
-                        // an existing local file is overwritten.
-                        File.Copy(arquivoColeta.FullName, ObterPastaDestino() + arquivoColeta.Name, true);
+                        // leaves the file on the stick. An existing local file is overwritten.
+                        File.Copy(arquivoColeta.FullName, pastaDestino + arquivoColeta.Name, true);
                         File.Delete(arquivoColeta.FullName);                        
                         IncrementarProgresso(1);
                     }
