@@ -731,7 +731,7 @@ namespace ZalvoTo
                 {
                     bPis[auxIndiceBytes] = dados[contador];
                 }
-                // The PIS and the password are BCD-encoded. The name and keypad card are ASCII.
+                // The PIS and the password are BCD-encoded. The name and the card are ASCII.
                 func.pis =  Conversao.BCDtoString(bPis);
 
                 byte[] bIdBio = new byte[Constantes.TAMANHO_ID_BIO];
@@ -750,7 +750,7 @@ namespace ZalvoTo
                 {
                     bcrachaTeclado[auxIndiceBytes] = dados[contador];
                 }
-                func.codigoteclado = Conversao.bytesASCIIToString(bcrachaTeclado);
+                func.cracha = Conversao.bytesASCIIToString(bcrachaTeclado);
 
                 byte[] bcodigo = new byte[Constantes.TAMANHO_CODIGO_FUNCIONARIO];
                 for (int auxIndiceBytes = 0, contador = Constantes.INDICE_CODIGO_FUNCIONARIO;
@@ -759,7 +759,7 @@ namespace ZalvoTo
                 {
                     bcodigo[auxIndiceBytes] = dados[contador];
                 }
-                func.cracha = Conversao.bytesCodigoToString(bcodigo);
+                func.codigoteclado = Conversao.bytesCodigoToString(bcodigo);
 
                 func.mestre = Conversao.byteToInt(dados[Constantes.INDICE_MESTRE_FUNCIONARIO]).ToString();
 
