@@ -939,12 +939,11 @@ namespace PelteDex
                 TimeoutIntervalo = 2 * 1000;
                 TimeoutQtdTentativas = 2 * 2 * 2;
 
-                if (!EnviarDadosSYNC(IP, Porta, Senha, Pacote, ref Retorno, eSentidoDados.LerIndex))
-                    return false;
+                bool suporta = EnviarDadosSYNC(IP, Porta, Senha, Pacote, ref Retorno, eSentidoDados.LerIndex);
 
                 VoltarTimeoutAnterior(_timeoutIntervalo, _timeoutQtdTentativas);
 
-                return true;
+                return suporta;
             }
             catch (Exception ex)
             {
@@ -1992,6 +1991,7 @@ namespace PelteDex
                     return false;
 
                 string PIS = string.Empty;
+                int Total = 0;
 
                 foreach (DataRow Linha in Empregados.Rows)
                 {
@@ -2004,8 +2004,10 @@ namespace PelteDex
 
                     for (int z = 0; z < QuantidadeDeBios; z++)
                         Bio.GravarRegistro(PIS, Lote[z]);
+                    Total += QuantidadeDeBios;
                 }
 
+                Quantidade = Total;
                 Bio.Fechar(ref Tabela, ref Lista, ref Quantidade, ref ListaPIS, ref Biometrias);
 
                 return true;
@@ -2099,14 +2101,13 @@ namespace PelteDex
             try
             {
                 // Shorter replies give no date, and the caller then treats the record as dateless.
-                if (Pacote.Length < 9)
+                if (Pacote.Length < 10)
                     return string.Empty;
 
                 short ano = BitConverter.ToInt16(Pacote, 6);
 
                 byte mes = Pacote[8];
 
-                // Reading index 9 needs 10 bytes. The length check above only guarantees 9.
                 byte dia = Pacote[9];
 
                 // An invalid date is logged and returned empty rather than thrown, so one bad
