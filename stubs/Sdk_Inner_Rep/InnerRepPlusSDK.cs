@@ -25,8 +25,6 @@ namespace Sdk_Inner_Rep
         readonly Dictionary<string, string> horarioVerao = new Dictionary<string, string>();
         readonly Dictionary<string, string> formatoCartao = new Dictionary<string, string>();
         Dictionary<string, string> lido = new Dictionary<string, string>();
-        int nsrSolicitado, statusColeta;
-        string registro;
         readonly List<string[]> listaBio = new List<string[]>();   // pis, template1, template2, resultado
         int posicaoBio;
         string bioPendente;
@@ -218,30 +216,23 @@ namespace Sdk_Inner_Rep
         {
             if (!relogio.Responde)
                 return TimeOut;
-            nsrSolicitado = nsr;
-            statusColeta = 1;
+            relogio.SolicitarRegistro(nsr);
             return OK;
         }
 
-        /// <summary>1 while reading; then 2 record read, 3 last record read, 4 no record, 5 no connection.</summary>
         public int LerStatusColeta()
         {
-            if (statusColeta == 1)
-            {
-                statusColeta = 0;
-                return 1;
-            }
-            return relogio.StatusColeta(nsrSolicitado, out registro);
+            return relogio.StatusColeta();
         }
 
         public int LerResultadoColeta()
         {
-            return registro == null ? Erro : OK;
+            return relogio.RegistroLido == null ? Erro : OK;
         }
 
         public string LerRegistroLinha()
         {
-            return registro ?? "";
+            return relogio.RegistroLido ?? "";
         }
 
         int Solicitar(Func<Dictionary<string, string>> ler)
@@ -416,13 +407,7 @@ namespace Sdk_Inner_Rep
 
         public int SolicitarTemplatesListaBio()
         {
-            return NoRelogio("templates", () => listaBio.Select(i =>
-            {
-                string[] b = relogio.Biometria(i[0]);
-                i[1] = b?[1] ?? "";
-                i[2] = b?[2] ?? "";
-                return b == null ? 5 : 1;
-            }).ToList());
+            return NoRelogio("templates", () => relogio.LerTemplates(listaBio));
         }
 
         public int SolicitarListaBioEmpregados()
@@ -430,7 +415,7 @@ namespace Sdk_Inner_Rep
             if (!relogio.Responde)
                 return TimeOut;
             listaBio.Clear();
-            listaBio.AddRange(relogio.Linhas("biometria.txt").Select(l => new[] { l.Split(';')[0], "", "", "0" }));
+            listaBio.AddRange(relogio.ListaBiometrias());
             return OK;
         }
     }

@@ -46,9 +46,6 @@ namespace Sdk_Inner_Rep
         string[] empregador;
         Dictionary<string, string> configuracao;
         readonly List<string> empregados = new List<string>();
-        int nsrSolicitado;
-        string registro;
-        int statusLeitura;
         int modeloBio;
         readonly List<string[]> listaBio = new List<string[]>();   // id, template1, template2, resultado
         int posicaoBio;
@@ -161,20 +158,13 @@ namespace Sdk_Inner_Rep
         {
             if (!relogio.Responde)
                 return (int)ComandoRetorno.TimeOut;
-            nsrSolicitado = nsr;
-            statusLeitura = 1;
+            relogio.SolicitarRegistro(nsr);
             return 0;
         }
 
-        /// <summary>1 while reading; then 2 record read, 3 last record read, 4 no record, 5 no connection.</summary>
         public int RecebeStatusLeitura()
         {
-            if (statusLeitura == 1)
-            {
-                statusLeitura = 0;
-                return 1;
-            }
-            return relogio.StatusColeta(nsrSolicitado, out registro);
+            return relogio.StatusColeta();
         }
 
         public string LeNumeroSerialDoInnerRep()
@@ -184,12 +174,12 @@ namespace Sdk_Inner_Rep
 
         public int RecebeResultadoLeitura()
         {
-            return registro == null ? 1 : 0;
+            return relogio.RegistroLido == null ? 1 : 0;
         }
 
         public string LeLinhaDoRegistro()
         {
-            return registro ?? "";
+            return relogio.RegistroLido ?? "";
         }
 
         int papel1, papel2;
@@ -237,7 +227,7 @@ namespace Sdk_Inner_Rep
             if (operacao == 4)
             {
                 listaBio.Clear();
-                listaBio.AddRange(relogio.Linhas("biometria.txt").Select(l => new[] { l.Split(';')[0], "", "", "0" }));
+                listaBio.AddRange(relogio.ListaBiometrias());
                 return 0;
             }
             if (bioPendente != operacao)
@@ -252,13 +242,7 @@ namespace Sdk_Inner_Rep
             else if (operacao == 3)
                 r = relogio.ExcluirBiometrias(listaBio.Select(i => i[0]).ToList());
             else if (operacao == 2)
-                r = listaBio.Select(i =>
-                {
-                    string[] b = relogio.Biometria(i[0]);
-                    i[1] = b?[1] ?? "";
-                    i[2] = b?[2] ?? "";
-                    return b == null ? 5 : 1;
-                }).ToList();
+                r = relogio.LerTemplates(listaBio);
             else
                 return (int)ComandoRetorno.ErroNaoIdentificado;
             for (int k = 0; k < r.Count; k++)

@@ -118,17 +118,55 @@ namespace Sdk_Inner_Rep
             }
         }
 
-        /// <summary>The clock's collection of a record: the codes both SDKs poll for.</summary>
-        public int StatusColeta(int nsr, out string linha)
+        int nsrSolicitado;
+        bool lendo;
+
+        /// <summary>The record last collected, null when there was none.</summary>
+        public string RegistroLido;
+
+        public void SolicitarRegistro(int nsr)
         {
-            linha = null;
+            nsrSolicitado = nsr;
+            lendo = true;
+            RegistroLido = null;
+        }
+
+        /// <summary>
+        /// The clock's collection of the record asked for, the codes both SDKs poll for: 1 while
+        /// reading; then 2 record read, 3 last record read, 4 no record, 5 no connection.
+        /// </summary>
+        public int StatusColeta()
+        {
+            if (lendo)
+            {
+                lendo = false;
+                return 1;
+            }
             if (!Responde)
                 return 5;
             bool ultimo;
-            linha = Registro(nsr, out ultimo);
-            if (linha == null)
+            RegistroLido = Registro(nsrSolicitado, out ultimo);
+            if (RegistroLido == null)
                 return 4;
             return ultimo ? 3 : 2;
+        }
+
+        /// <summary>A list item (id, template1, template2, result) for each id with templates on the clock.</summary>
+        public List<string[]> ListaBiometrias()
+        {
+            return Linhas("biometria.txt").Select(l => new[] { l.Split(';')[0], "", "", "0" }).ToList();
+        }
+
+        /// <summary>Fills each list item's templates: 1 read, 5 not registered.</summary>
+        public List<int> LerTemplates(List<string[]> lista)
+        {
+            return lista.Select(i =>
+            {
+                string[] b = Biometria(i[0]);
+                i[1] = b?[1] ?? "";
+                i[2] = b?[2] ?? "";
+                return b == null ? 5 : 1;
+            }).ToList();
         }
 
         /// <summary>Stores each (id, t1, t2) and gives the per-item result: 1 done, 22 invalid template.</summary>
