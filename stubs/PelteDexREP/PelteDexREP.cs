@@ -149,6 +149,7 @@ static class PelteDexREP
     static List<string> Registros() => Linhas("afd.txt").Where(l => l.Length >= 22 && l[9] >= '2' && l[9] <= '5').ToList();
     static int Nsr(string l) => int.Parse(l.Substring(0, 9));
     static int Dia(string l) => int.Parse(l.Substring(14, 4) + l.Substring(12, 2) + l.Substring(10, 2));
+    static int Dia(byte[] d, int i) => BitConverter.ToInt16(d, i) * 10000 + d[i + 2] * 100 + d[i + 3];
 
     static void Registrar(char tipo, DateTime quando, string resto)
     {
@@ -259,7 +260,7 @@ static class PelteDexREP
             case 151:
             {
                 int nsr = BitConverter.ToInt32(d, 1);
-                int ini = BitConverter.ToInt16(d, 5) * 10000 + d[7] * 100 + d[8], fim = BitConverter.ToInt16(d, 9) * 10000 + d[11] * 100 + d[12];
+                int ini = Dia(d, 5), fim = Dia(d, 9);
                 string r = Registros().FirstOrDefault(l => Nsr(l) >= nsr && Dia(l) >= ini && Dia(l) <= fim);
                 return r == null ? new byte[] { cmd, 0, 0, 0, 0, 0 } : Registro(r);
             }
@@ -293,7 +294,7 @@ static class PelteDexREP
                 // The next record whose date differs from the one sent; at the end (254) the last record.
                 if (semIndice)
                     return new byte[] { cmd, 3 };
-                int nsr = Math.Max(BitConverter.ToInt32(d, 1), 1), data = BitConverter.ToInt16(d, 5) * 10000 + d[7] * 100 + d[8];
+                int nsr = Math.Max(BitConverter.ToInt32(d, 1), 1), data = Dia(d, 5);
                 List<string> regs = Registros();
                 string r = regs.FirstOrDefault(l => Nsr(l) >= nsr && Dia(l) != data) ?? regs.LastOrDefault();
                 if (r == null)
