@@ -30,6 +30,12 @@ public class CYTAFENTests
         }
         Assert.NotEqual(0, Rodar("/op", "data", "/ip", "127.0.0.1", "/porta", porta.ToString(), "/timeout", "2", "/oculto"));
         Assert.Contains("Não foi possível conectar ao equipamento", Log());
+
+        var mudo = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, porta);   // accepts, never answers
+        mudo.Start();
+        try { Rodar("/op", "data", "/ip", "127.0.0.1", "/porta", porta.ToString(), "/timeout", "2", "/oculto"); }
+        finally { mudo.Stop(); }
+        Assert.Contains("TCPTimeoutException: O tempo limite para recepção da resposta do equipamento expirou.", Log());
     }
 
     [Fact]
@@ -49,7 +55,7 @@ public class CYTAFENTests
     }
 
     [Fact]
-    public void Script_de_sincronizacao_inclui_e_depois_so_as_diferencas()
+    public void Script_de_sincronizacao_inclui_depois_so_as_diferencas_e_repete_as_nao_gravadas()
     {
         string prv = p.Arquivo("func.prv");
         File.WriteAllLines(prv, new[] { "1234567890123456;12345678901;José;SIM", "2234567890123456;22345678901;Maria;NAO" }, Programa.Latin1);
@@ -60,6 +66,15 @@ public class CYTAFENTests
         File.WriteAllLines(prv, new[] { "1234567890123456;12345678901;José Alterado;SIM", "3234567890123456;32345678901;Novo;NAO" }, Programa.Latin1);
         Assert.Equal(0, Rodar(args));
         Assert.Equal(new[] { "23|22345678901;2234567890123456;Maria;NAO", "22|12345678901;1234567890123456;José Alterado;SIM", "21|32345678901;3234567890123456;Novo;NAO" }, Pacotes());
+
+        File.AppendAllLines(prv, new[] { "4234567890123456;42345678901;Outro;SIM" }, Programa.Latin1);
+        string sinc = Path.Combine(pen, "SINC-" + Serie + ".dat");
+        File.Delete(sinc);
+        Directory.CreateDirectory(sinc);   // the pen drive refuses the script
+        Assert.NotEqual(0, Rodar(args));
+        Directory.Delete(sinc);
+        Assert.Equal(0, Rodar(args));
+        Assert.Equal(new[] { "21|42345678901;4234567890123456;Outro;SIM" }, Pacotes());
     }
 
     string[] Pacotes()

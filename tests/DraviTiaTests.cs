@@ -27,7 +27,11 @@ public class DraviTiaTests
         var c = new Criptografia();
         Assert.Equal("", c.Encrypt("texto", "errada"));
         Assert.Equal("", c.Decrypt("0123456789012345abcdefghijklmnop", "errada"));
-        Assert.Equal("", c.EncryptRSA("texto", "AQAB", "AQAB", "errada"));
+        using (var rsa = new RSACryptoServiceProvider(1024))
+        {
+            RSAParameters k = rsa.ExportParameters(false);
+            Assert.Equal("", c.EncryptRSA("texto", Convert.ToBase64String(k.Modulus), Convert.ToBase64String(k.Exponent), "errada"));
+        }
     }
 
     [Fact]

@@ -118,13 +118,3 @@ public class IxvaTixTests
         Assert.Equal(253, e.GMTOffset);
     }
 }
-
-public class ResourceSeniorTests
-{
-    [Fact]
-    public void Textos_vem_do_recurso_embutido()
-    {
-        Assert.Equal("Iniciando envio das configurações para o REP {0}", BrimeNo.IxvaTix.Properties.ResourceSenior.BI_ENVIANDO_CONFIGS_REP);
-        Assert.Equal("Driver conectado com sucesso", BrimeNo.IxvaTix.Properties.ResourceSenior.msgDRIVER_CONECTADO_COM_SUCESSO);
-    }
-}

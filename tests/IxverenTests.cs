@@ -111,8 +111,9 @@ public class IxverenTests
         p.Rodar("N", "127.0.0.1", "1818", "0", "DELFUNC", "/nf", "00014003750099999");
         Assert.Equal(2, d.Linhas("usuarios.txt").Length);
         Assert.Contains("Número informado: 00014003750099999", Log());
-        p.Rodar("N", "127.0.0.1", "1818", "0", "DELFUNC", "/nf", "00014003750012345");
+        Assert.Equal(0, p.Rodar("N", "127.0.0.1", "1818", "0", "DELFUNC", "/nf", "00014003750012345", "/silient"));
         Assert.Empty(d.Linhas("usuarios.txt"));
+        Assert.Contains("Exclusão de funcionários concluída.", Log());
     }
 
     [Fact]
@@ -127,12 +128,14 @@ public class IxverenTests
         Assert.Equal(new[] { "12345678901;QUJDRA==", "12345678902;RUZHSA==" }, File.ReadAllLines(p.Arquivo("fbk.txt")));
         p.Rodar("N", "127.0.0.1", "1818", "0", "REMOVEFACESID", "12345678902", "/idclass");
         Assert.Single(d.Linhas("faces.txt"));
+        p.Rodar("N", "127.0.0.1", "1818", "0", "REMOVEFACESID", "12345678902", "/idclass");
+        Assert.Contains("Falha ao remover face: Usuário 12345678902 sem face cadastrada.", Log());
         p.Rodar("N", "127.0.0.1", "1818", "0", "BACKUPFACESID", p.Arquivo("fbk1.txt"), "12345678901", "/idclass");
         Assert.Equal(new[] { "12345678901;QUJDRA==" }, File.ReadAllLines(p.Arquivo("fbk1.txt")));
     }
 
     [Fact]
-    public void Cartao_de_memoria_grava_usuarios_e_digitais_na_pasta_escolhida()
+    public void Cartao_de_memoria_grava_usuarios_e_digitais_na_pasta_escolhida_e_cancelar_encerra()
     {
         p.Escrever("func.txt", "W;012345678901;José da Silva;123;5551;S;999;S", "W;012345678902;Maria;124;0;N;888;N", "E;012345678903;Pedro;125;7777;N;777;S");
         p.Escrever("Digitais.dig", "12345678901;QUJDRA==");
@@ -148,6 +151,11 @@ public class IxverenTests
             Assert.Equal(new[] { "José da Silva", "Maria" }, lidos.Select(x => x.Nome));
             Assert.Equal(new[] { 123u, 0u }, lidos.Select(x => x.Codigo));
             Assert.Equal(Convert.FromBase64String("QUJDRA=="), lidos[0].Digitais.Single());
+        }
+        using (var proc = p.Iniciar("U", "0", "0", "0", "ENVFUNCIONARIO", p.Arquivo("func.txt")))
+        {
+            Programa.Teclar("^Browse For Folder$", "Escape");
+            Assert.True(proc.WaitForExit(30000));
         }
     }
 

@@ -415,21 +415,58 @@ namespace Ixveren
                             }
                             else if (Functions.comparaStr(opcao, "BACKUPFACES") || Functions.comparaStr(opcao, "BACKUPFACESID"))
                             {
+                                this.setStatus(false, "Realizando backup de faces...");
                                 this.setLog("Backup de faces iniciado");
-                                bool ok = Functions.comparaStr(opcao, "BACKUPFACES") ? r.backupFaces(args[6], pb) : r.backupFacesID(args[6], pb, long.Parse(args[7]));
-                                this.setStatus(!ok, ok ? "Backup de faces concluído!" : "Falha ao salvar faces: " + r.getErro());
-                                this.setLog("Arquivo de faces gerado em: " + args[6]);
+                                bool ok;
+                                if (Functions.comparaStr(opcao, "BACKUPFACES"))
+                                    ok = r.backupFaces(args[6], pb);
+                                else
+                                    ok = r.backupFacesID(args[6], pb, long.Parse(args[7]));
+                                if (ok)
+                                {
+                                    this.setStatus(false, "Backup de faces concluído!");
+                                    this.setLog("Arquivo de faces gerado em: " + args[6]);
+                                }
+                                else
+                                {
+                                    this.setStatus(true, "Falha ao salvar faces.");
+                                    this.setLog("Falha ao salvar faces: " + r.getErro());
+                                }
+                                pb.Visible = false;
+                                this.setLog("Backup de faces concluído.");
                             }
                             else if (Functions.comparaStr(opcao, "REMOVEFACESID"))
                             {
-                                bool ok = r.removeFacesID(long.Parse(args[6]));
-                                this.setStatus(!ok, ok ? "Face removida." : "Falha ao remover face: " + r.getErro());
+                                this.setStatus(false, "Removendo face...");
+                                this.setLog("Remoção de face iniciada. CPF: " + args[6]);
+                                if (r.removeFacesID(long.Parse(args[6])))
+                                {
+                                    this.setStatus(false, "Face removida.");
+                                    this.setLog("Face removida com sucesso!");
+                                }
+                                else
+                                {
+                                    this.setStatus(true, "Falha ao remover face.");
+                                    this.setLog("Falha ao remover face: " + r.getErro());
+                                }
                             }
                             else if (Functions.comparaStr(opcao, "RESTOREFACES"))
                             {
-                                this.setLog("Restore de faces iniciado. Arquivo: " + args[6]);
-                                bool ok = r.restoreFaces(args[6], pb);
-                                this.setStatus(!ok, ok ? "Faces enviadas." : "Falha ao enviar faces: " + r.getErro());
+                                this.setStatus(false, "Enviando faces para o REP...");
+                                this.setLog("Restore de faces iniciado.");
+                                this.setLog("Arquivo de Backup: " + args[6]);
+                                pb.Visible = true;
+                                if (r.restoreFaces(args[6], pb))
+                                {
+                                    this.setStatus(false, "Faces enviadas.");
+                                    this.setLog("Envio de faces concluído!");
+                                }
+                                else
+                                {
+                                    this.setStatus(true, "Falha ao enviar faces.");
+                                    this.setLog("Falha ao enviar faces: " + r.getErro());
+                                }
+                                pb.Visible = false;
                             }
                         }
                         else
@@ -514,9 +551,10 @@ namespace Ixveren
                         }
                         else
                         {
-                            // Cancelling closes the form, but the code after the try still runs
-                            // and writes to the log.
+                            // Cancelling closes the form and ends here, without the log and the
+                            // countdown below.
                             this.Close();
+                            return;
                         }
                     }
                 }
@@ -567,8 +605,14 @@ namespace Ixveren
             {
                 FSilient = true;
                 this.WindowState = FormWindowState.Minimized;
-                this.ShowInTaskbar = false;
-                FrmPrincipal_Activated(this, null);
+                // Under Mono, setting ShowInTaskbar here recreates the window and spins in the X11
+                // map call, and Application.Exit called from Load disposes the form that Run then
+                // shows; there the minimized window does its work on Activated.
+                if (Type.GetType("Mono.Runtime") == null)
+                {
+                    this.ShowInTaskbar = false;
+                    FrmPrincipal_Activated(this, null);
+                }
             }
         }
     }

@@ -120,7 +120,7 @@ namespace ixverenIDClass
             else
                 return false;
 
-            if ((tip > 0) && (rep.GravarEmpregador(num, tip, rzSocial, cei, local, out ret))) 
+            if ((tip > 0) && (rep.GravarEmpregador(num, tip, cei, rzSocial, local, out ret))) 
                 return true;
             else
                 return false;
@@ -225,7 +225,7 @@ namespace ixverenIDClass
                         }
                         // The fourth column is passed both as the numeric code and as the barcode
                         // text.
-                        rep.GravarUsuario(pis, campos[2], codigo, senha, campos[3], uint.Parse(campos[4]), priv, out ret1);
+                        rep.GravarUsuario(pis, campos[2], codigo, campos[3], senha, uint.Parse(campos[4]), priv, out ret1);
                     }
                     else
                         {

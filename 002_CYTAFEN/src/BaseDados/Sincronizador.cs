@@ -18,6 +18,8 @@ namespace CYTAFEN.BaseDados
     /// </summary>
     class Sincronizador
     {
+        private DataSet atual;
+
         private static string ArquivoBase
         {
             get
@@ -32,7 +34,7 @@ namespace CYTAFEN.BaseDados
         public SortedList<string, Pacote> CriarScriptSincronização()
         {
             FuncionarioXML xml = new FuncionarioXML();
-            DataSet atual = new DataSet();
+            atual = new DataSet();
             xml.MontaXMLPadrao(atual);
             if (xml.CarregaArquivoPRV(atual, Comunicador.Instance.Parametros.CaminhoArquivo) != RetornoDefs.RETORNO_OK)
                 throw new InvalidDataException("Não foi possível ler o arquivo de funcionários " + Comunicador.Instance.Parametros.CaminhoArquivo);
@@ -54,10 +56,15 @@ namespace CYTAFEN.BaseDados
             foreach (DataRow antes in anterior.Tables[0].Rows)
                 if (Procurar(atual, antes["Pis"].ToString()) == null)
                     Adicionar(script, "1", FactoryPacotes.CMD_EXCLUIR_FUNCIONARIO, antes);
-
-            if (xml.SalvarArquivo(atual, ArquivoBase) != RetornoDefs.RETORNO_OK)
-                throw new IOException("Não foi possível salvar " + ArquivoBase);
             return script;
+        }
+
+        /// Guarda a lista do último script como a enviada; só depois que o script foi gravado, para
+        /// que uma gravação que falhou repita as diferenças no próximo modo incremental.
+        public void SalvarArquivoBase()
+        {
+            if (new FuncionarioXML().SalvarArquivo(atual, ArquivoBase) != RetornoDefs.RETORNO_OK)
+                throw new IOException("Não foi possível salvar " + ArquivoBase);
         }
 
         private static DataRow Procurar(DataSet dataset, string pis)

@@ -68,7 +68,8 @@ namespace CYTAFEN.NET
                     default: throw new PacoteInvalidoException();
                 }
             }
-            catch (IOException ex) when (ex.InnerException is SocketException se && se.SocketErrorCode == SocketError.TimedOut)
+            // O Mono informa o tempo limite da leitura como WouldBlock, e não como TimedOut.
+            catch (IOException ex) when (ex.InnerException is SocketException se && (se.SocketErrorCode == SocketError.TimedOut || se.SocketErrorCode == SocketError.WouldBlock))
             {
                 throw new TCPTimeoutException();
             }

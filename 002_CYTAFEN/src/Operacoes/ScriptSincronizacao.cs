@@ -48,6 +48,7 @@ namespace CYTAFEN.Operacoes
                 {
                     arquivo.FinalizarArquivo();
                 }
+                sincronizador.SalvarArquivoBase();
 
                 // Aguarda um segundo antes de concluir.
                 Thread.Sleep(1000); 
