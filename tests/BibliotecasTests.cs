@@ -29,6 +29,23 @@ public class BibliotecasTests
         string[] falha = ColetorMelvefen.getAFDParcial("127.0.0.1:" + porta, 2);
         Assert.StartsWith("Falha na captura", falha[0]);
         Assert.Equal("", falha[1]);
+
+        // A page without the records' text area (an error page) is no collection.
+        var http = new System.Net.HttpListener();
+        http.Prefixes.Add("http://127.0.0.1:" + porta + "/");
+        http.Start();
+        var pagina = System.Threading.Tasks.Task.Run(() =>
+        {
+            var ctx = http.GetContext();
+            byte[] b = System.Text.Encoding.ASCII.GetBytes("<html><body>" + new string(' ', 1000) + "Erro interno</body></html>");
+            ctx.Response.OutputStream.Write(b, 0, b.Length);
+            ctx.Response.Close();
+        });
+        string[] semRegistros = ColetorMelvefen.getAFDParcial("127.0.0.1:" + porta, 5);
+        pagina.Wait();
+        http.Stop();
+        Assert.StartsWith("Falha na captura", semRegistros[0]);
+        Assert.Equal("", semRegistros[1]);
     }
 
     [Fact]

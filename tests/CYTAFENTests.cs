@@ -52,13 +52,18 @@ public class CYTAFENTests
         Assert.Equal(new[] { "CD-AFD0001000123012345.txt", "CD-AFD0002000123012345.txt" }, Directory.GetFiles(destino).Select(Path.GetFileName).OrderBy(x => x));
         Assert.Equal(new[] { "CD-AFD0002000123099999.txt" }, Directory.GetFiles(pen).Select(Path.GetFileName));
         Assert.Contains("2 arquivos coletados", Log());
+
+        File.WriteAllText(Path.Combine(pen, "CD-AFD0003000123012345.txt"), "x");
+        Assert.NotEqual(0, Rodar("/op", "coleta", "/pendrive", pen, "/coleta", "/proc", "/oculto"));   // /proc takes no new file
+        Assert.True(File.Exists(Path.Combine(pen, "CD-AFD0003000123012345.txt")));
+        Assert.Contains("1 de 1 arquivos não foram coletados.", Log());
     }
 
     [Fact]
     public void Script_de_sincronizacao_inclui_depois_so_as_diferencas_e_repete_as_nao_gravadas()
     {
         string prv = p.Arquivo("func.prv");
-        File.WriteAllLines(prv, new[] { "1234567890123456;12345678901;José;SIM", "2234567890123456;22345678901;Maria;NAO" }, Programa.Latin1);
+        File.WriteAllLines(prv, new[] { "1234567890123456;12345678901;José;SIM", "2234567890123456;22345678901;Maria;NAO", "" }, Programa.Latin1);
         string[] args = { "/op", "script", "/pendrive", pen, "/arquivo", prv, "/usb", "/incremental", "/oculto" };
         Assert.Equal(0, Rodar(args));
         Assert.Equal(new[] { "21|12345678901;1234567890123456;José;SIM", "21|22345678901;2234567890123456;Maria;NAO" }, Pacotes());

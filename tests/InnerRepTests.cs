@@ -33,7 +33,10 @@ sealed class RelogioInner
         return p;
     }
 
-    /// <summary>The /bio window: receive from the clock, save the grid to bio.xml in the program's folder, close.</summary>
+    /// <summary>
+    /// The /bio window: receive from the clock, save the grid to bio.xml in the program's folder,
+    /// then cancel a load and a second save (which leave the file as it is), close.
+    /// </summary>
     public static string ReceberESalvar(Programa p, params string[] args)
     {
         using (var proc = p.Iniciar(args))
@@ -44,10 +47,18 @@ sealed class RelogioInner
             global::Programa.Teclar("^Salvar arquivo de templates", "Return");
             Thread(2000);
             global::Programa.Teclar(null, "Return");                                  // the "saved" message
+            string xml = File.ReadAllText(p.Arquivo("bio.xml"));
+            File.WriteAllText(p.Arquivo("bio.xml"), "");
+            global::Programa.Clicar("^Gerenciamento Biom.*trico$", 294, 25);        // Carregar do Arquivo
+            global::Programa.Teclar("^Carregar arquivo de templates", "Escape");
+            global::Programa.Clicar("^Gerenciamento Biom.*trico$", 557, 25);        // Salvar em arquivo
+            global::Programa.Teclar("^Salvar arquivo de templates", "Escape");
+            Thread(2000);
             global::Programa.Teclar("^Gerenciamento Biom.*trico$", "alt+F4");
             Assert.True(proc.WaitForExit(60000));
+            Assert.Equal("", File.ReadAllText(p.Arquivo("bio.xml")));
+            return xml;
         }
-        return File.ReadAllText(p.Arquivo("bio.xml"));
     }
 
     static void Thread(int ms) => System.Threading.Thread.Sleep(ms);
@@ -250,5 +261,26 @@ public class PrineZoTests
         Assert.Contains("<Cartão>0000000000000123</Cartão>", xml);
         Assert.Contains("<Template_x0020_2>RUZHSA==</Template_x0020_2>", xml);
         Assert.Contains("<Template_x0020_1>SUpLTA==</Template_x0020_1>", xml);
+    }
+
+    [Fact]
+    public void Gerenciador_biometrico_exclui_do_relogio_e_envia_de_volta()
+    {
+        r.Escrever("biometria.txt", "9999999999;QUJDRA==;RUZHSA==");   // a card number past Int32
+        string[] excluido;
+        using (var proc = p.Iniciar("/ip", "127.0.0.1", "/chave", "", "/bio"))
+        {
+            Programa.Clicar("^Gerenciamento Biom.*trico$", 124, 25);        // Receber do Equipamento
+            Programa.Clicar("^Gerenciamento Biom.*trico$", 876, 68);        // Marcar Todos
+            Programa.Clicar("^Gerenciamento Biom.*trico$", 341, 61);        // Excluir do Equipamento
+            System.Threading.Thread.Sleep(2000);
+            excluido = r.Linhas("biometria.txt");
+            Programa.Clicar("^Gerenciamento Biom.*trico$", 774, 25);        // Enviar para o Equipamento
+            System.Threading.Thread.Sleep(3000);
+            Programa.Teclar("^Gerenciamento Biom.*trico$", "alt+F4");
+            Assert.True(proc.WaitForExit(60000));
+        }
+        Assert.Empty(excluido);
+        Assert.Equal(new[] { "9999999999;QUJDRA==;RUZHSA==" }, r.Linhas("biometria.txt"));
     }
 }

@@ -73,7 +73,6 @@ public class IxvaTixTests
         byte[] faixas = new byte[49 * 8];
         faixas[faixas.Length - 1] = 0x11;
         byte[] acompanhante = Encoding.ASCII.GetBytes("00000000000000000000077");
-        Array.Reverse(acompanhante);
         byte[] buf = Cat(Encoding.ASCII.GetBytes("000000000000000000042  "), Be(0, 4), Be(100, 4), Be(0, 4), Be(200, 4),
             new byte[] { 1, 0, 1, 0 }, Be(1, 2), Be(2, 2), Be(3, 2), Be(4, 2), faixas, new byte[] { 1, 2, 3 },
             Str("Maria"), Str("012345678901"), Be(1, 2), acompanhante,
@@ -85,6 +84,7 @@ public class IxvaTixTests
         Assert.False(p.VerifyPermission);
         Assert.Equal(4, p.HollyDayPermission);
         Assert.Equal(3, p.ActualLevel);
+        Assert.Equal(0x11, p.PersonTimeRange[48 * 8]);
         Assert.Equal("Maria", p.Name);
         Assert.Equal("00000000000000000000077", Assert.Single(p.LstEscortedPerson).EscortedPersonId);
         Card c = Assert.Single(p.LstCard);

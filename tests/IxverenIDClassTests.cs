@@ -37,7 +37,7 @@ public class IxverenIDClassTests
         File.WriteAllText(p.Arquivo("func.txt"), "I;012345678901;Ana;321;4441;S;111;S\r\nI;012345678902;Bia;322;4442;N;222;N\r\nI;012345678903;Caio;323;4443;N;333;S", Programa.Latin1);
         Rodar("ENVFUNCIONARIO", p.Arquivo("func.txt"));
         Assert.Equal(new[] { "12345678901;Ana;321;321;111;4441;1;", "12345678902;Bia;0;322;;4442;0;", "12345678903;Caio;323;323;333;4443;0;" }, d.Linhas("usuarios.txt"));
-        p.Escrever("del.txt", "E;012345678902;Bia");
+        File.WriteAllText(p.Arquivo("del.txt"), "E;012345678902;Bia\n");   // LF only
         Rodar("ENVFUNCIONARIO", p.Arquivo("del.txt"));
         Assert.Equal(2, d.Linhas("usuarios.txt").Length);
     }

@@ -83,10 +83,14 @@ public class IxverenTests
         Assert.Equal(new[] { "12345678901;QUJDRA==", "12345678902;RUZHSA==" }, d.Linhas("templates.txt"));
         Assert.Contains("colaborador Maria código RFID inválido.", Log());
 
-        p.Escrever("del.txt", "E;012345678903;Pedro", "E;099999999999;Ninguém");
+        File.WriteAllText(p.Arquivo("del.txt"), "E;012345678903;Pedro\nE;099999999999;Ninguém\n", Programa.Latin1);   // LF only
         p.Rodar("N", "127.0.0.1", "1818", "0", "ENVFUNCIONARIO", p.Arquivo("del.txt"));
         Assert.Equal(2, d.Linhas("usuarios.txt").Length);
         Assert.Contains("Erro ao excluir colaborador 099999999999", Log());
+
+        p.Escrever("ruim.txt", "I;01234567890X;Errado;1;1;N;1;N");
+        p.Rodar("N", "127.0.0.1", "1818", "0", "ENVFUNCIONARIO", p.Arquivo("ruim.txt"));
+        Assert.Contains("Erro ao atualizar dados dos Funcionários", Log());
     }
 
     [Fact]

@@ -2,6 +2,9 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
 using PelteDex;
 using Xunit;
 using G = PelteDex.REP.eParamGetConfig;
@@ -63,6 +66,8 @@ public class PelteDexTests : IDisposable
         Erro(r.CadastrarEmpregador(IP, porta, 99, REP.eTipoDocumento.CPF, "123.456.789-01", "", "Outra", "Rua B"),
             "A senha informada não confere com a senha do REP.");
         Assert.Equal(13, Estado("afd.txt").Length);
+        Erro(r.CadastrarEmpregador(IP, porta, 0, REP.eTipoDocumento.CNPJ, "12.345.678/0001-99", "1234567890123", "Outra", "Rua B"),
+            "O número 1234567890123 tem mais de 12 dígitos.");
     }
 
     [Fact]
@@ -229,4 +234,34 @@ public class PelteDexTests : IDisposable
         Assert.Equal(new[] { "101", "100", "103" }, Estado("servicos.log"));
         Assert.Equal(14, Estado("afd1.txt").Length);
     }
+
+    [Fact]
+    public void Socket_UDP_segue_recebendo_depois_de_uma_porta_fechada()
+    {
+        // The services socket (internal): a send to a closed port is refused, and a reply to the
+        // next send still arrives.
+        int fechada = Suplente.PortaLivre();
+        Type t = typeof(REP).Assembly.GetType("Galrenix.Infra.Socket.SocketUDP");
+        var s = (IDisposable)Activator.CreateInstance(t, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { IP, fechada }, null);
+        var recebido = new System.Threading.ManualResetEventSlim();
+        EventInfo ev = t.GetEvent("OnDadosRecebidos");
+        ev.AddEventHandler(s, Delegate.CreateDelegate(ev.EventHandlerType, recebido, typeof(PelteDexTests).GetMethod("Sinalizar", BindingFlags.Static | BindingFlags.NonPublic)));
+        MethodInfo enviar = t.GetMethod("EnviarDados");
+        using (s)
+        {
+            enviar.Invoke(s, new object[] { new byte[] { 1 } });
+            System.Threading.Thread.Sleep(500);
+            using (var eco = new UdpClient(new IPEndPoint(IPAddress.Loopback, fechada)))
+            {
+                eco.Client.ReceiveTimeout = 5000;
+                enviar.Invoke(s, new object[] { new byte[] { 2 } });
+                IPEndPoint de = null;
+                eco.Receive(ref de);
+                eco.Send(new byte[] { 3 }, 1, de);
+                Assert.True(recebido.Wait(5000));
+            }
+        }
+    }
+
+    static void Sinalizar(System.Threading.ManualResetEventSlim recebido, object origem, EventArgs e) => recebido.Set();
 }

@@ -23,6 +23,14 @@ public class ZalvoToTests : IDisposable
     public void Dispose() => relogio.Dispose();
 
     int Rodar(params string[] args) => p.Rodar(new[] { "127.0.0.1", porta.ToString(), "12345678901", Chave }.Concat(args).ToArray());
+
+    /// <summary>Against a stand-in on the same folder that sends each answer in two TCP segments.</summary>
+    int RodarFatiado(params string[] args)
+    {
+        int porta2 = Suplente.PortaLivre();
+        using (new Suplente("ZalvoToREP", porta2 + " " + Chave + " \"" + rep + "\" fatiado"))
+            return p.Rodar(new[] { "127.0.0.1", porta2.ToString(), "12345678901", Chave }.Concat(args).ToArray());
+    }
     string Log() => p.Log("IxverenZalvoTo_");
     string[] Estado(string nome) => File.ReadAllLines(Path.Combine(rep, nome), Programa.Latin1);
 
@@ -71,12 +79,15 @@ public class ZalvoToTests : IDisposable
     [Fact]
     public void Funcionarios_incluidos_lidos_de_volta_e_excluidos()
     {
-        p.Escrever("func.txt", "W;012345678901;José da Silva;123;5551;S;1234;S", "W;012345678902;Maria;124;5552;N;888;N");
+        p.Escrever("func.txt", "W;01234567890X;Errado;1;1;N;1;N", "W;012345678901;José da Silva;123;5551;S;1234;S", "W;012345678902;Maria;124;5552;N;888;N",
+            "W;012345678903;Longo;125;123456789012345678901;N;1;N");
         Rodar("FUNCIONARIOS", p.Arquivo("func.txt"));
-        Rodar("RECEBERFUNC", p.Arquivo("lidos.txt"));
-        Assert.Equal(new[] { "W;012345678901;José da Silva;123;5551;S;001234;S", "W;012345678902;Maria;0;5552;N;000888;S" },
+        Assert.Contains("Errado Erro ao atualizar dados", Log());
+        RodarFatiado("RECEBERFUNC", p.Arquivo("lidos.txt"));
+        Assert.Equal(new[] { "W;012345678901;José da Silva;123;5551;S;001234;S", "W;012345678902;Maria;0;5552;N;000888;S",
+            "W;012345678903;Longo;0;12345678901234567890;N;000001;S" },
             File.ReadAllLines(p.Arquivo("lidos.txt"), Programa.Latin1));
-        p.Escrever("del.txt", "E;012345678902;Maria;124;5552;N;888;N", "E;099999999999;Ninguém;1;1;N;1;N");
+        p.Escrever("del.txt", "E;012345678902;Maria;124;5552;N;888;N", "E;012345678903;Longo;1;1;N;1;N", "E;099999999999;Ninguém;1;1;N;1;N");
         Rodar("FUNCIONARIOS", p.Arquivo("del.txt"));
         Assert.Single(Estado("funcionarios.txt"));
         Assert.Contains("Maria Excluído com sucesso!", Log());
@@ -90,7 +101,7 @@ public class ZalvoToTests : IDisposable
         string[] digitais = Enumerable.Range(0, 2).Select(k => "012345678901;012003" + string.Concat(Enumerable.Range(0, 800).Select(i => r.Next(256).ToString("X2")))).ToArray();
         File.WriteAllLines(p.Arquivo("dig.txt"), digitais);
         Rodar("ENVIARDIGITAIS", p.Arquivo("dig.txt"));
-        Rodar("LERDIGITAIS", p.Arquivo("lidas.txt"), "012345678901");
+        RodarFatiado("LERDIGITAIS", p.Arquivo("lidas.txt"), "012345678901");
         Assert.Equal(digitais, File.ReadAllLines(p.Arquivo("lidas.txt")));
         Assert.Contains("2 digital(is) enviadas(s).", Log());
     }

@@ -439,6 +439,11 @@ namespace Biometriadll
                                         
 
                                     }
+                                    else
+                                    {
+                                        // Cancelled or failed capture: the SDK's code is kept in msg_erro.
+                                        msgerro = "Função enroll falhou! - " + nRtn.ToString();
+                                    }
 
 
 
@@ -479,8 +484,9 @@ namespace Biometriadll
             finally
             {
                 // This runs on every exit, including the early null returns and exceptions, so the
-                // next call does not start from a stale capture handle.
+                // next call does not start from a stale capture handle or an open reader.
                 m_hEnrolledFIR = null;
+                m_UCBioAPI.CloseDevice(m_OpenedDeviceID);
 
             }
             return fir_id;

@@ -32,8 +32,10 @@ namespace Melvefen
 
 				// Cuts the record text out of the returned HTML page: starts 101 characters after
 				// the first "<textarea" and drops the last 753 characters of the page, so it
-				// depends on the device's exact page layout; a shorter page throws and lands in
-				// the catch.
+				// depends on the device's exact page layout; a page without "<textarea" (an error
+				// or login page) or a shorter page throws and lands in the catch.
+				if (strRespFunc.IndexOf ("<textarea") < 0)
+					throw new Exception ("A página recebida não contém os registros.");
 				varRetorno [1] = strRespFunc.Substring (strRespFunc.IndexOf ("<textarea") + 101,
 					strRespFunc.Length - strRespFunc.IndexOf ("<textarea") - 753 - 101);
 			} catch (Exception ex) {

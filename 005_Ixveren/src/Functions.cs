@@ -33,6 +33,7 @@ namespace Ixveren
             {
                 Ping p = new Ping();
                 PingReply r = p.Send(h);
+                p.Dispose();
                 // Any exception, such as an unresolvable host, is reported as unreachable.
                 return r.Status.ToString().Equals("Success");
             }

@@ -35,11 +35,12 @@ namespace Ixveren
         /// </summary>
         private int contaLinha(System.IO.StreamReader sr)
         {
-            System.Text.RegularExpressions.Regex r = new System.Text.RegularExpressions.Regex("\r\n");
+            // Lines end in CRLF or LF alone; a last line without an ending counts too.
+            System.Text.RegularExpressions.Regex r = new System.Text.RegularExpressions.Regex("\n");
             string fileContents = sr.ReadToEnd();
             sr.Close();
             sr.Dispose();
-            return r.Matches(fileContents).Count;
+            return r.Matches(fileContents).Count + (fileContents.Length > 0 && !fileContents.EndsWith("\n") ? 1 : 0);
         }
         /// <summary>
         /// Each char is converted to one byte, so any character above 255 makes Convert.ToByte
@@ -91,11 +92,13 @@ namespace Ixveren
         {
             int tpIdEmp = 0;
             String line, one, two, three, four;
-            // The reader is opened twice with code page 1252; only the second instance is read and
-            // neither is closed here.
+            // The reader is opened twice with code page 1252; only the second instance is read, and
+            // each is closed.
             System.IO.StreamReader sr = new System.IO.StreamReader(fileName, Encoding.GetEncoding(1252), false);
+            sr.Close();
             sr = new System.IO.StreamReader(fileName,Encoding.GetEncoding(1252), false);
             line = sr.ReadLine();
+            sr.Close();
             // Only the first line is used, and it must hold at least four ';'-separated fields or
             // indexing throws; a missing file or empty file also throws out of this method.
             string[] recs = line.Split(';');
@@ -246,6 +249,7 @@ namespace Ixveren
                     if (falhas >= 2)
                     {
                         frmPrincipal.setLog("Falha na comunicação com o equipamento, tente novamente.");
+                        success = false;
                         break;
                     }
                 }
@@ -440,8 +444,8 @@ namespace Ixveren
             usuarios.Close();
             digitaisReader.Close();
             pb.Maximum = pu.Count;
-            // First() throws when the file holds no users.
-            var usr = pu.First();
+            // Files with no users give an empty list.
+            var usr = pu.FirstOrDefault();
             for (int i = 0; i < pu.Count; i++)
             {
                 var aux = pu[i].PIS.ToString()+";"+

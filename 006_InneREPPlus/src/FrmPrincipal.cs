@@ -497,14 +497,14 @@ namespace InneREPPlus
             if (folderBrowserDialog.ShowDialog() == DialogResult.OK)
             {
                 PathRB1 = folderBrowserDialog.SelectedPath;
+                if (!PathRB1.EndsWith("\\")) PathRB1 += "\\";
 
                 //Excluir arquivos antigos
                 try
                 {
 
-                    // PathRB1 is concatenated with no separator. This gives a valid path when the
-                    // chosen folder is a drive root such as "E:\", whose path already ends in a
-                    // backslash.
+                    // PathRB1 ends in a backslash, for a drive root such as "E:\" as for a
+                    // subfolder.
                     string arqconfig = PathRB1 + "BASE_IMPORTA_CONFIG_REP_" + FabREP + ".RB1";
                     string arqEmpresa = PathRB1 + "BASE_IMPORTA_EMPRESA_REP_" + FabREP + ".RB1";
                     string arqEmpregados = PathRB1 + "BASE_IMPORTA_EMPREGADOS_REP_" + FabREP + ".RB1";
@@ -1181,7 +1181,6 @@ namespace InneREPPlus
                                     accept = false;
                                     erros++;
                                     if (erros>=5) {
-                                         empfinalizado = true;
                                          setLog(log, "Erro na coleta o REP não enviou o NSR solicitado.");
                                          break;
                                     }
@@ -1230,7 +1229,6 @@ namespace InneREPPlus
                                     // inner catch, which logs the message and leaves the loop.
                                     if (NSerie != FabREP)
                                     {
-                                        empfinalizado = true;
                                         throw new Exception("O número de Fabrição informado não confere com o do REP.");
                                     }
 
@@ -1291,7 +1289,7 @@ namespace InneREPPlus
                 }
 
                 // "Coleta concluída" is shown only for a normal finish. Error exits through break
-                // leave empfinalizado false unless the serial-number check set it first.
+                // leave empfinalizado false.
                 if (empfinalizado)
                 {
                     setStatus(false, "Coleta concluída!");

@@ -179,8 +179,7 @@ namespace InneREPPlus
             // be loaded back with the load button.
             if (dataSettemplate.Tables[0].Rows.Count > 0)
             {
-                this.savefiletemplate.ShowDialog();
-                if (savefiletemplate.FileName != "")
+                if (this.savefiletemplate.ShowDialog() == DialogResult.OK && savefiletemplate.FileName != "")
                 {
                     this.dataSettemplate.WriteXml(savefiletemplate.FileName);
                     FuncoesGallania.Informa("Arquivo salvo com sucesso!");
@@ -438,7 +437,8 @@ namespace InneREPPlus
                 }
             }
             this.setpb(false, "");
-            FuncoesGallania.Informa("Concluído!");
+            // No row queued, or a send the device refused, is not reported as done.
+            FuncoesGallania.Informa(result == 0 ? "Concluído!" : "Digitais não enviadas. Retorno: " + result.ToString());
         }
 
         private void button4_Click(object sender, EventArgs e)

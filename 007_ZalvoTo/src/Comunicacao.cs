@@ -76,7 +76,10 @@ namespace ZalvoTo
                             {
                                 listabufferRecebido.Add(bufferRecebido[ j]);
                             }
-                       } while (ns.DataAvailable);
+                    // A resposta pode chegar em vários segmentos: lê até completar blocos de 16 bytes
+                    // e espera um pouco pelo segmento seguinte antes de dar a resposta por completa.
+                       } while (bytes > 0 && (listabufferRecebido.Count % Constantes.QTD_BYTES_BLOCO != 0 || ns.DataAvailable
+                                || client.Client.Poll(200000, SelectMode.SelectRead) && ns.DataAvailable));
                 if (listabufferRecebido.Count > 0) {
                     byte[] send = listabufferRecebido.ToArray();
                     byte[] receive = Criptografia.descriptografar(send, hash);
@@ -114,7 +117,7 @@ namespace ZalvoTo
         }
 
 
-        //Aguarda a resposta do equipamento, de acordo com o tamanho em bytes que estipulei.
+        //Aguarda a resposta do equipamento, até o tamanho em bytes que estipulei.
         public byte[] Recebe(int qtdeEsperada, string hash)
         {
 
@@ -124,8 +127,11 @@ namespace ZalvoTo
 
                 byte[] bufferRecebido = new byte[qtdeEsperada];
 
-                int bytes = ns.Read(bufferRecebido, 0, bufferRecebido.Length);
-                if (bytes > 0)
+                int bytes = 0, lidos;
+                // Espera a quantidade pedida, que pode chegar em vários segmentos.
+                while (bytes < bufferRecebido.Length && (lidos = ns.Read(bufferRecebido, bytes, bufferRecebido.Length - bytes)) > 0)
+                    bytes += lidos;
+                if (bytes == bufferRecebido.Length)
                 {
                     byte[] receive = Criptografia.descriptografar(bufferRecebido, hash);
                     return receive;

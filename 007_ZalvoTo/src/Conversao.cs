@@ -83,7 +83,7 @@ namespace ZalvoTo
 
             int i;
             int fimFor = str.Length;
-            for (i = 0; i < fimFor; i++)
+            for (i = 0; i < fimFor && i < qdeBytes; i++)
             {
                 bytes[i] = (byte)str[i];
             }
@@ -184,7 +184,7 @@ namespace ZalvoTo
 
             Array.Reverse(returnValue);
 
-            return returnValue;
+            return copyOfRange(returnValue, returnValue.Length - tamanhoArray, returnValue.Length);
         }
 
 
@@ -272,7 +272,7 @@ namespace ZalvoTo
         {
             if (source == null) return new byte[0];
             int len = finalIndex;
-            if (len == -1) len = source.Length - 1;
+            if (len == -1) len = source.Length;
             byte[] res = new byte[len - startIndex];
             int j = 0;
             for (int i = startIndex; i < len; i++)

@@ -79,6 +79,8 @@ namespace ZalvoTo
             System.Security.Cryptography.ICryptoTransform cTransform = crypt.CreateEncryptor();
 
             byte[] cipher = cTransform.TransformFinalBlock(plain, 0, plain.Length);
+            cTransform.Dispose();
+            crypt.Dispose();
 
 
             return cipher;
@@ -95,6 +97,8 @@ namespace ZalvoTo
             System.Security.Cryptography.ICryptoTransform cTransform = crypt.CreateDecryptor();
 
             byte[] cipher = cTransform.TransformFinalBlock(plain, 0, plain.Length);
+            cTransform.Dispose();
+            crypt.Dispose();
 
             return cipher;
         }

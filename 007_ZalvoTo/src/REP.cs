@@ -769,14 +769,14 @@ namespace ZalvoTo
                 {
                     bytesCartao[i] = dados[j];
                 }
-                fun.codigoteclado = Conversao.bytesASCIIToString(bytesCartao);
+                fun.cracha = Conversao.bytesASCIIToString(bytesCartao);
 
                 byte[] bytesCodigo = new byte[Constantes.TAMANHO_CODIGO_FUNCIONARIO];
                 for (int i = 0, j = Constantes.INDICE_CODIGO_FUNCIONARIO; (i < Constantes.TAMANHO_CODIGO_FUNCIONARIO) && (j < Constantes.INDICE_CODIGO_FUNCIONARIO + Constantes.TAMANHO_CODIGO_FUNCIONARIO); i++, j++)
                 {
                     bytesCodigo[i] = dados[j];
                 }
-                fun.cracha = Conversao.bytesCodigoToString(bytesCodigo);
+                fun.codigoteclado = Conversao.bytesCodigoToString(bytesCodigo);
 
                 fun.mestre = Conversao.byteToInt(dados[Constantes.INDICE_MESTRE_FUNCIONARIO]).ToString();
 
@@ -1261,13 +1261,11 @@ namespace ZalvoTo
                                         flagErroComando.setErro(202);
                                         f.msg = "Erro ao atualizar dados: " + flagErroComando.getMensagem() + e.Message;
                                     }
-                                    // The counter goes up whenever a message was set, and success
-                                    // also sets a message. A successful employee then resets it to
-                                    // 0 below, so only failing employees add up.
+                                    // The counter goes up once per employee whose attempts all
+                                    // failed; a successful employee resets it to 0 below.
                                     if (f.msg != "")
                                     {
                                         frm.setLog(f.nome + " " + f.msg);
-                                        qtdMaxFalhasSeguidas++;
                                     }                                   
                                     numTentativaEnvio++;
                                 } while ((lFuncoesOk == false) && (numTentativaEnvio <= 3));

@@ -162,16 +162,21 @@ namespace BrimeNo.SeniorDA
             {
                 idEvento = base.RunProcedure(strSQL, param, ref idEvento, cmdType);
             }
-            catch (OleDbException)
+            catch (OleDbException ex)
             {
                 bln = false;
+                if (ExceptionPolicy.HandleException(ex, "Politica Da"))
+                    throw;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 bln = false;
+                if (ExceptionPolicy.HandleException(ex, "Politica Da"))
+                    throw;
             }
             // Success means the call reported more than zero, which is taken as rows affected. An
-            // update that matches no rows, or any exception, returns false.
+            // update that matches no rows, or an exception the "Politica Da" policy handles,
+            // returns false; the policy records the exception and may ask for a rethrow.
             if (idEvento > 0)
             {
                 bln = true;

@@ -172,11 +172,9 @@ namespace PrineZo
         {
             if (dataSettemplate.Tables[0].Rows.Count > 0)
             {
-                savefiletemplate.ShowDialog();
-
                 // This is the same dialog instance as earlier saves, so FileName keeps the last
-                // chosen path.
-                if (savefiletemplate.FileName != "")
+                // chosen path: only a confirmed dialog saves.
+                if (savefiletemplate.ShowDialog() == DialogResult.OK && savefiletemplate.FileName != "")
                 {
                     // Writes the data as a DataSet named "templates" with table "tbtemplates". A
                     // file loaded by button2 must use those names and columns.
@@ -215,9 +213,7 @@ namespace PrineZo
 
         private void button2_Click(object sender, EventArgs e)
         {
-            openFileDialog1.ShowDialog();
-
-            if (openFileDialog1.FileName != "")
+            if (openFileDialog1.ShowDialog() == DialogResult.OK && openFileDialog1.FileName != "")
             {
                 DialogResult rst = MessageBox.Show("Deseja limpar a lista de digitais atual?", "Confirmação", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                 if (rst == DialogResult.Yes)
@@ -302,7 +298,7 @@ namespace PrineZo
                 for (x = 0; x < dataSettemplate.Tables[0].Rows.Count; x++)
                 {
                     if (Convert.ToBoolean(dataSettemplate.Tables[0].Rows[x]["selecionar"]))
-                        resultado = innerRep.IncluiIdUsuarioNaListaBio(Convert.ToString(Convert.ToInt32(dataSettemplate.Tables[0].Rows[x]["Cartão"].ToString())));
+                        resultado = innerRep.IncluiIdUsuarioNaListaBio(Convert.ToString(Convert.ToInt64(dataSettemplate.Tables[0].Rows[x]["Cartão"].ToString())));
 
                     pb.Increment(1);
                     Application.DoEvents();

@@ -57,7 +57,7 @@ namespace PrineZo
         }
         /// <summary>
         /// Creates the SDK object and sets the IP and key. It returns false on a non-zero result or
-        /// on any exception. An exception leaves the status label unchanged.
+        /// on any exception, which is shown in the status label and logged.
         /// </summary>
         private static Boolean DefineParametros(FrmPrincipal frm)
         {
@@ -80,8 +80,10 @@ namespace PrineZo
 
                 return true;
             }
-            catch
+            catch (Exception ex)
             {
+                frm.setStatus(true, "Erro de comunição.");
+                frm.setLog(frm.log, "Erro ao definir configurações: " + ex.Message);
                 return false;
             }
         }
@@ -113,8 +115,8 @@ namespace PrineZo
             this.setStatus(false, "Atualizar Data e Hora");
             ret = innerRep.EnviaRelogio();
             if (ret == 0)
-                this.setLog(null, "Data e Hora atualizados com sucesso!");
-            else this.setLog(null,ErroComunicacao(ret));
+                this.setLog(this.log, "Data e Hora atualizados com sucesso!");
+            else this.setLog(this.log,ErroComunicacao(ret));
         }
         private void btnSair_Click(object sender, EventArgs e)
         {
@@ -388,7 +390,8 @@ namespace PrineZo
                     break;
                 }
             
-            this.setStatus(false, "Concluído!");
+            // Red when the clock did not take the data.
+            this.setStatus(ret != (int)Sdk_Inner_Rep.InnerRepSdk.ComandoRetorno.OK, "Concluído!");
             return;
 
         }
@@ -610,6 +613,12 @@ namespace PrineZo
                             Application.DoEvents();
                             ret1 = innerRep.RecebeStatusLeitura();
                             cont++;
+                        }
+                        // No status of 2 or more in all the polls: the clock stopped answering.
+                        if (ret1 < 2)
+                        {
+                            this.setLog(this.log, "Erro na conexão com o REP");
+                            break;
                         }
                         // Status 2 or 3 means a record is available to read. Status 3 or 4 ends
                         // the collection, so status 3 both stores a record and stops the loop.

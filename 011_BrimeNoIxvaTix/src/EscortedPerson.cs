@@ -13,13 +13,12 @@ namespace BrimeNo.IxvaTix
 
         public EscortedPerson() { }
         /// <summary>
-        /// At least 23 bytes are needed. The field is byte-reversed in place before decoding, so
-        /// the caller's buffer changes. Encoding.Default is the system ANSI code page, so the
-        /// decoded text depends on the host. Trim removes padding spaces.
+        /// At least 23 bytes are needed; the text is read in order, as the person's own ID.
+        /// Encoding.Default is the system ANSI code page, so the decoded text depends on the host.
+        /// Trim removes padding spaces.
         /// </summary>
         public EscortedPerson(ref byte[] dadosEscortedPerson)
         {
-            Array.Reverse(dadosEscortedPerson, 0, 23);
             _escortedPersonId = Encoding.Default.GetString(dadosEscortedPerson, 0, 23).Trim();
             Ferramentas.DeslocaBufferResposta(ref dadosEscortedPerson, 23);
         }

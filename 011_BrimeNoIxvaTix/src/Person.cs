@@ -144,9 +144,10 @@ namespace BrimeNo.IxvaTix
             _hollydayPermission = BitConverter.ToInt16(dadosPerson, 0);
             Ferramentas.DeslocaBufferResposta(ref dadosPerson, 2);
 
-            // The whole 392-byte block is reversed as one unit. The stored ranges come out in
-            // reverse byte order, including the order of the 8-byte blocks, not per field.
-            Array.Reverse(dadosPerson, 0, 49 * 8);
+            // Each of the 49 ranges is an 8-byte big-endian value, reversed on its own like the
+            // other fields; the ranges keep their order.
+            for (int i = 0; i < 49; i++)
+                Array.Reverse(dadosPerson, i * 8, 8);
             Array.Copy(dadosPerson, 0, _personTimeRange, 0, 49 * 8);
             Ferramentas.DeslocaBufferResposta(ref dadosPerson, 49 * 8);
 

@@ -32,11 +32,12 @@ namespace ixverenIDClass
         /// </summary>
         int contaLinha(StreamReader sr)
         {
-            Regex r = new Regex("\r\n");
+            // Lines end in CRLF or LF alone; a last line without an ending counts too.
+            Regex r = new Regex("\n");
             String txt = sr.ReadToEnd();
             sr.Close();
             sr.Dispose();
-            return r.Matches(txt).Count;
+            return r.Matches(txt).Count + (txt.Length > 0 && !txt.EndsWith("\n") ? 1 : 0);
         }
 
         /// <summary>
@@ -346,6 +347,7 @@ namespace ixverenIDClass
             if (!rep.CarregarUsuarios(false, out t))
                 return false;
 
+            pb.Value = 0;
             pb.Maximum = t;
             for (int i = 0; i <= rep.Usuarios.Rows.Count - 1; i++)
             {
@@ -374,7 +376,7 @@ namespace ixverenIDClass
 
             pb.Maximum = p.Count;
 
-            CidUsuario cu = p.First();
+            CidUsuario cu = p.FirstOrDefault();
 
             Int64 index = 0;
             while (index < p.Count)

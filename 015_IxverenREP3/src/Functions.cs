@@ -29,6 +29,7 @@ namespace IxverenREP3 {
 			try {
 				Ping pingSender = new Ping();
 				PingReply reply = pingSender.Send(h);
+				pingSender.Dispose();
 				// A bad host name or any other exception also reports false.
 				return reply.Status.ToString().Equals("Success");
 			} catch {
@@ -71,7 +72,7 @@ namespace IxverenREP3 {
 			byte[] pData = blob;
 			mStream.Write(pData, 0, Convert.ToInt32(pData.Length));
 			Bitmap Imagem = new Bitmap(mStream, false);
-			mStream.Dispose();
+			// The stream stays open: the bitmap reads from it for as long as it lives.
 			return Imagem;
 		}
 

@@ -36,6 +36,7 @@ namespace Ixveren
                     System.Net.NetworkInformation.Ping p = new System.Net.NetworkInformation.Ping();
                     System.Net.NetworkInformation.PingReply r;
                     r = p.Send(h);
+                    p.Dispose();
                     // Any exception, such as an unresolvable host name, is reported as false
                     // instead of being thrown.
                     return r.Status.ToString().Equals("Success");

@@ -41,11 +41,12 @@ namespace Ixveren
           /// again before reading it.
           /// </summary>
           private int contaLinha(StreamReader sr){
-              System.Text.RegularExpressions.Regex r = new System.Text.RegularExpressions.Regex("\r\n");
+              // Lines end in CRLF or LF alone; a last line without an ending counts too.
+              System.Text.RegularExpressions.Regex r = new System.Text.RegularExpressions.Regex("\n");
               string s = sr.ReadToEnd();
               sr.Close();
               sr.Dispose();
-              return r.Matches(s).Count;
+              return r.Matches(s).Count + (s.Length > 0 && !s.EndsWith("\n") ? 1 : 0);
           }
 
           public static byte[] StrToByteArray(string str)
@@ -87,12 +88,14 @@ namespace Ixveren
           }
           public bool enviaDadosEmp(string fileName, bool idClass){
                int tipo = 0;
-               // The reader is opened twice and only the second one is read. Only the first line
-               // of the file is used. It must hold at least five ';'-separated fields
-               // (CNPJ;CEI;name;address;extra ID), or the indexing below throws to the caller.
+               // The reader is opened twice and only the second one is read; each is closed. Only
+               // the first line of the file is used. It must hold at least five ';'-separated
+               // fields (CNPJ;CEI;name;address;extra ID), or the indexing below throws to the caller.
                StreamReader sr = new StreamReader(fileName,System.Text.Encoding.GetEncoding(1252),false);
+               sr.Close();
                sr = new StreamReader(fileName,System.Text.Encoding.GetEncoding(1252),false);
                string linha = sr.ReadLine();
+               sr.Close();
                string[] Valores = linha.Split(';');
                string CNPJ = Valores[0];
                string CEI = Valores[1];
@@ -178,8 +181,8 @@ namespace Ixveren
 
                StreamReader sr = new StreamReader(fileName, System.Text.Encoding.GetEncoding(1252), false);
                pb.Value = 0;
-               // The progress maximum is the CRLF count. A file with no CRLF at all counts as zero
-               // lines, so nothing is sent and the bar is shown as full.
+               // The progress maximum is the line count. An empty file counts as zero lines, so
+               // nothing is sent and the bar is shown as full.
                pb.Maximum = contaLinha(sr);
                if (pb.Maximum != 0){
 
@@ -259,11 +262,12 @@ namespace Ixveren
                     {
                          frmPrincipal.setLog("Erro ao enviar o colaboradores " + linha + " Erro: " + ex.Message);
                          // When a line throws, it is not advanced and is tried once more. A second
-                         // consecutive exception stops the whole upload.
+                         // consecutive exception stops the whole upload, which then fails.
                          erro++;
                          if (erro >= 2)
                          {
                               frmPrincipal.setLog("Falha na comunicação com o equipamento, tente novamente.");
+                              result = false;
                               break;
                          }
                     }
@@ -276,6 +280,7 @@ namespace Ixveren
                               pb.Value++;
                     }
                }
+               sr.Close();
                }else{
                  pb.Maximum = 1;
                  pb.Value = 1;
@@ -590,8 +595,8 @@ namespace Ixveren
           }
 
           /// <summary>
-          /// Reads the pedestres.dat and digitais.dat pair from the folder. First() throws when the
-          /// files hold no users.
+          /// Reads the pedestres.dat and digitais.dat pair from the folder; files with no users
+          /// give an empty list.
           /// </summary>
           public bool getUsuariosUSB(string pasta, ProgressBar pb){
 
@@ -602,8 +607,10 @@ namespace Ixveren
               FileStream FDig = new FileStream(pasta + "digitais.dat", FileMode.Open);
               BinaryReader rdig = new BinaryReader(FDig);
               System.Collections.Generic.IList<Controlid.CidUsuario> usuario = Controlid.RepCidUsbUserManagement.LerDados(right, rdig);
+              right.Close();
+              rdig.Close();
               pb.Maximum = usuario.Count;
-              Controlid.CidUsuario aux = usuario.First();
+              Controlid.CidUsuario aux = usuario.FirstOrDefault();
               for (int i=0; i<usuario.Count; i++){
                    String Usuario;
                    Usuario = usuario[i].PIS.ToString() + ";" + usuario[i].Nome + ";" +

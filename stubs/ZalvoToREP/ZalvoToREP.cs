@@ -7,7 +7,8 @@
 //   digitais.txt                              PIS;template (hex, 803 bytes)
 //   afd.txt                                   AFD lines written by the tester (type 3 = punches)
 // A packet that does not decrypt to a valid header (a wrong key) gets no answer: the connection
-// is closed. Use: ZalvoToREP <porta> <chave hex 32> <pasta>   (listens on 127.0.0.1 only)
+// is closed. Use: ZalvoToREP <porta> <chave hex 32> <pasta> [fatiado]   (listens on 127.0.0.1 only;
+// with fatiado each answer goes out in two TCP segments, the first block 100 ms before the rest)
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,12 +23,14 @@ static class ZalvoToREP
 {
     static byte[] chave;
     static string pasta;
+    static bool fatiado;
     const byte CONCLUIDO = 84, CONTINUAR = 69, NAO_ENCONTRADO = 0x4E, INVALIDO = 0x49;
 
     static void Main(string[] args)
     {
         chave = Enumerable.Range(0, args[1].Length / 2).Select(i => Convert.ToByte(args[1].Substring(i * 2, 2), 16)).ToArray();
         pasta = args[2];
+        fatiado = args.Length > 3 && args[3] == "fatiado";
         Directory.CreateDirectory(pasta);
         var escuta = new TcpListener(IPAddress.Loopback, int.Parse(args[0]));
         escuta.Start();
@@ -69,7 +72,13 @@ static class ZalvoToREP
             for (int i = 0; i < b.Length; i++) b[i] = i < p.Length ? p[i] : (byte)255;
             saida.AddRange(Aes(true).TransformFinalBlock(b, 0, b.Length));
         }
-        s.Write(saida.ToArray(), 0, saida.Count);
+        int corte = fatiado ? C.QTD_BYTES_BLOCO : saida.Count;
+        s.Write(saida.ToArray(), 0, corte);
+        if (corte < saida.Count)
+        {
+            System.Threading.Thread.Sleep(100);
+            s.Write(saida.ToArray(), corte, saida.Count - corte);
+        }
     }
 
     static byte Xor(IEnumerable<byte> b) => b.Aggregate((byte)0, (x, y) => (byte)(x ^ y));

@@ -79,12 +79,17 @@ namespace CYTAFEN.Atualizacao
             {                                
                 // Read with the system's default ANSI code page, not UTF-8.
                 StreamReader sr = new StreamReader(caminhoNomeArquivo, Encoding.Default);                
-                // A single object is reused for every line, so a short line keeps the fields of
-                // the previous one.
                 Funcionario funcionario = new Funcionario();
+                // The reader is closed when the loop ends, whatever way it ends.
+                using (sr)
                 while (!sr.EndOfStream)
                 {
                     string linha = sr.ReadLine();
+                    // Blank lines are skipped, and each line fills a new employee, so a short line
+                    // does not keep the fields of the previous one.
+                    if (linha.Trim() == "")
+                        continue;
+                    funcionario = new Funcionario();
                     string[] campos = linha.Split(new Char[] { ';' });
                     for (int i = 0; i < campos.Length; i++)
                     {

@@ -65,6 +65,7 @@ namespace CYTAFEN.Operacoes
                 // the operation in the outer catch.
                 string pastaDestino = ObterPastaDestino();
                 AtribuirProgressoMaximo(arquivosColeta.Length);                
+                int falhas = 0;
                 foreach (FileInfo arquivoColeta in arquivosColeta)
                 {
                     // Copia o arquivo para a máquina e o remove do pendrive.
@@ -79,15 +80,18 @@ namespace CYTAFEN.Operacoes
                     catch (Exception ex)
                     {
                         // A failure on one file is logged and the loop moves on to the rest; the
-                        // operation still ends as successful.
+                        // operation then ends in error below.
                         AtribuirTextoProgresso("Não foi possível efetuar a coleta.", Mensagens.Mensagem.ARQ006.GetHashCode());
                         Comunicador.Instance.LogEventos.AdicionarExcecao("Não foi possível efetuar a coleta.", ex);
+                        falhas++;
                     }
                 }
+                if (falhas > 0)
+                    throw new IOException(string.Format("{0} de {1} arquivos não foram coletados.", falhas, arquivosColeta.Length));
 
                 // Exibe uma mensagem de coleta sucedida.
                 AtribuirTextoProgresso("Coleta concluída com sucesso!", Mensagens.Mensagem.ARQ007.GetHashCode());
-                // The count is every file found, including any that failed to move.
+                // The count is every file found; all of them were moved.
                 AdicionarStatus(string.Format("{0} arquivos coletados", arquivosColeta.Length), STATUS_INFO, Mensagens.Mensagem.SAVE002.GetHashCode());
                 Comunicador.Instance.LogEventos.AdicionarMensagem(string.Format("Coleta concluída com sucesso. {0} arquivos coletados.", arquivosColeta.Length));
                 return RetornoDefs.RETORNO_OK;
@@ -95,7 +99,7 @@ namespace CYTAFEN.Operacoes
             catch (Exception ex)
             {                
                 // Errors before the loop, such as an unreadable drive or an invalid destination
-                // folder, end here and return an error code.
+                // folder, and files that failed to move end here and return an error code.
                 AtribuirTextoProgresso("Não foi possível efetuar a coleta.", Mensagens.Mensagem.ARQ005.GetHashCode());
                 ExibirMensagemErro(ex);
                 AtribuirTextoErro("Erro no comunicador", RetornoDefs.RETORNO_ERRO_ABRIR_PROTOCOLO);

@@ -39,6 +39,7 @@ namespace Ixveren
             {
                 Ping ping = new Ping();
                 PingReply rep = ping.Send(h);
+                ping.Dispose();
                 return rep.Status.ToString().Equals("Success");
             }
             catch

@@ -55,17 +55,20 @@ namespace ZalvoTo
                 stream.Write(bytesend, 0, bytesend.Length);
                 byte[] bytesReceive = new byte[1024];
                 List<byte> arrayBytes = new List<byte>();
+                int bytes;
                 do
                 {
 
-                    int bytes = stream.Read(bytesReceive, 0, bytesReceive.Length);
+                    bytes = stream.Read(bytesReceive, 0, bytesReceive.Length);
                     for (int i = 0; i < bytes; i++)
                     {
                         arrayBytes.Add(bytesReceive[i]);
                     }
 
-
-                } while (stream.DataAvailable);
+                // A resposta pode chegar em vários segmentos: lê até completar blocos de 16 bytes
+                // e espera um pouco pelo segmento seguinte antes de dar a resposta por completa.
+                } while (bytes > 0 && (arrayBytes.Count % Constantes.QTD_BYTES_BLOCO != 0 || stream.DataAvailable
+                         || client.Client.Poll(200000, SelectMode.SelectRead) && stream.DataAvailable));
 
                 if (arrayBytes.Count > 0)
                 {
@@ -117,8 +120,11 @@ namespace ZalvoTo
             {
                 NetworkStream stream = client.GetStream();
                 byte[] bytesReceive = new byte[qtdeEsperada];
-                int bytes = stream.Read(bytesReceive, 0, bytesReceive.Length);
-                if (bytes > 0)
+                int bytes = 0, lidos;
+                // Espera a quantidade pedida, que pode chegar em vários segmentos.
+                while (bytes < bytesReceive.Length && (lidos = stream.Read(bytesReceive, bytes, bytesReceive.Length - bytes)) > 0)
+                    bytes += lidos;
+                if (bytes == bytesReceive.Length)
                 {
                     byte[] retScrypt = Criptografia.descriptografar(bytesReceive,hash);
                     return retScrypt;

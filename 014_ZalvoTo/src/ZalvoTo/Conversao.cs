@@ -101,7 +101,7 @@ namespace ZalvoTo
 
          len = str.Length;
             int   ate = len - 1;
-         for (i = 0; i <= ate; i++) bytes[i] = (byte)str[i];
+         for (i = 0; i <= ate && i < qdeBytes; i++) bytes[i] = (byte)str[i];
          return bytes;
 
      }
@@ -218,7 +218,7 @@ namespace ZalvoTo
          Array.Reverse(a);
 
 
-         return a;
+         return copyOfRange(a, a.Length - tamanhoArray, a.Length);
 
      }
 
@@ -332,7 +332,7 @@ namespace ZalvoTo
             int _finalIndex = finalIndex;
 
             if (_finalIndex == -1)
-              _finalIndex =source.Length - 1;
+              _finalIndex =source.Length;
 
             byte[] destination = new byte[_finalIndex - startIndex];
             int k = 0;

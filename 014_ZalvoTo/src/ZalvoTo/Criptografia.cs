@@ -106,6 +106,8 @@ namespace ZalvoTo
             System.Security.Cryptography.ICryptoTransform cTransform = rm.CreateEncryptor();
           
             encrypt = cTransform.TransformFinalBlock(plain, 0, plain.Length);
+            cTransform.Dispose();
+            rm.Dispose();
 
 
             return  encrypt;
@@ -133,6 +135,8 @@ namespace ZalvoTo
             System.Security.Cryptography.ICryptoTransform cTransform = rm.CreateDecryptor();
 
             encrypt = cTransform.TransformFinalBlock(plain, 0, plain.Length);
+            cTransform.Dispose();
+            rm.Dispose();
 
 
             return encrypt;

@@ -118,9 +118,9 @@ namespace ZalvoTo
                             int pacoteAtual = -1;
                             byte[] bytestotalcoletado = new byte[2];
 
-                            // Before the loop, the first reply loses the byte at index 32 through
-                            // RemoveAt. Inside the loop it is then cut down to the expected packet
-                            // length.
+                            // Before the loop, the first reply loses its first 32 bytes (the
+                            // encrypted header) through RemoveAt. Inside the loop it is then cut
+                            // down to the expected packet length.
                             if (respostaREP.Length > 32) { respostaREP = Conversao.RemoveAt(respostaREP, 32); }
                             // The loop continues only while the flag stays at 84 or 69. Any other
                             // code from tratarResposta or tratarDados ends the collection with
@@ -1242,7 +1242,6 @@ namespace ZalvoTo
                                     if (pessoa.msg != "")
                                     {
                                         frm.setLog(pessoa.nome + " " + pessoa.msg);
-                                        qderrosseguidos++;
                                     }
 
                                     tentativas++;

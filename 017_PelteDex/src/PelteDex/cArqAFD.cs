@@ -49,11 +49,14 @@ namespace PelteDex
         }
 
         /// <summary>
-        /// The trailer must be written before Close. Once the writer is closed, WriteLine throws,
-        /// and that exception would be swallowed here.
+        /// The trailer must be written before Close. A failure releases the file and goes to the
+        /// caller, so a file without its trailer is not taken as complete; a second call, as the
+        /// caller's error path makes, has nothing left to close.
         /// </summary>
         public override void fechar(ref DataTable tabela, ref string lista)
         {
+            if (this._arquivo == null)
+                return;
             try
             {
                 this.gravarRegistro((byte)tipo_registro_AFD.tipo_registro_trailer, this.montarTrailer());
@@ -61,6 +64,12 @@ namespace PelteDex
             }
             catch (Exception)
             {
+                try { this._arquivo.Dispose(); } catch { }
+                throw;
+            }
+            finally
+            {
+                this._arquivo = null;
             }
         }
     }

@@ -305,11 +305,11 @@ namespace PelteDex
             {
                 string valor = Valor.Trim();
 
-                // Everything from the first NUL onward is dropped after the trim.
+                // Everything from the first NUL onward is dropped, and the rest trimmed again.
                 if (valor.IndexOf('\0') >= 0)
                     valor = valor.Substring(0, valor.IndexOf('\0'));
 
-                return valor;
+                return valor.Trim();
             }
             catch
             {
@@ -354,8 +354,10 @@ namespace PelteDex
             {
                 // The number is zero-padded to Tamanho digits. For example, 1234 with Tamanho 6
                 // gives "001234", which becomes the bytes 0x00 0x12 0x34. A negative value makes
-                // byte.Parse throw on the '-' character.
+                // byte.Parse throw on the '-' character; a number longer than Tamanho is refused.
                 string doc = int64Documento.ToString().PadLeft(Tamanho, '0');
+                if (doc.Length > Tamanho)
+                    throw new Exception("O número " + doc + " tem mais de " + Tamanho.ToString() + " dígitos.");
                 byte[] numDoc = new byte[Tamanho];
                 int i;
                 for (i = 0; i < Tamanho; i++)

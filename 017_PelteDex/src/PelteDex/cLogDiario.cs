@@ -83,18 +83,21 @@ namespace PelteDex
                 // goes only at the top of a new file.
                 bool arquivoExiste = ArquivoJaExiste(nomeCompleto);
                 // The file is opened in append mode with code page 28591, which is ISO-8859-1.
-                StreamWriter sw = new StreamWriter(nomeCompleto, true, Encoding.GetEncoding(28591));
-                if (arquivoExiste == false)
+                using (StreamWriter sw = new StreamWriter(nomeCompleto, true, Encoding.GetEncoding(28591)))
                 {
-                    // Quando o arquivo é criado grava no inicio a versão do SDK usado para gerar
-                    // isso ajuda na criação dos relatórios devido as diferenças entre as versões 
-                    sw.WriteLine(VersaoSDK());
-                }
+                    if (arquivoExiste == false)
+                    {
+                        // Quando o arquivo é criado grava no inicio a versão do SDK usado para gerar
+                        // isso ajuda na criação dos relatórios devido as diferenças entre as versões 
+                        sw.WriteLine(VersaoSDK());
+                    }
 
-                // Grava os dados no arquivo de Log
-                sw.WriteLine(Registro);
-                // Any failure in writing is swallowed and never reaches the caller.
-                sw.Close();
+                    // Grava os dados no arquivo de Log
+                    sw.WriteLine(Registro);
+                    // Any failure in writing is swallowed and never reaches the caller; the file is
+                    // closed either way.
+                    sw.Close();
+                }
             }
             catch (System.Exception)
             {

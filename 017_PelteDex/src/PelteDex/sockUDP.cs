@@ -77,7 +77,7 @@ namespace PelteDex
         private void AjustarTimeOuts(byte[] PacoteDeEnvio, ref int TimeoutIntervalo, ref int TimeoutQtdTentativas)
         {
             // caso tenham sido informados valores diferentes do padrão, mantém os informados
-            if (!TimeoutIntervalo.Equals(TIMEOUT_INTERVALO_PADRAO) && !TimeoutQtdTentativas.Equals(TIMEOUT_QTD_TENTATIVAS_PADRAO))
+            if (!TimeoutIntervalo.Equals(TIMEOUT_INTERVALO_PADRAO) || !TimeoutQtdTentativas.Equals(TIMEOUT_QTD_TENTATIVAS_PADRAO))
                 return;
 
             byte cmd = PacoteDeEnvio[9];

@@ -85,6 +85,16 @@ namespace Galrenix.Infra.Socket
                     }
                     catch { }
                 }
+                catch (SocketException)
+                {
+                    // A failed receive, such as the reset reported after a send to a closed port,
+                    // does not stop the replies that come later.
+                    try
+                    {
+                        clientUdp.BeginReceive(ReceberPacotesCallback, state);
+                    }
+                    catch { }
+                }
                 catch { }
             }
             catch { }
