@@ -92,11 +92,8 @@ namespace Ixveren
         {
             int tpIdEmp = 0;
             String line, one, two, three, four;
-            // The reader is opened twice with code page 1252; only the second instance is read, and
-            // each is closed.
+            // The reader uses code page 1252 and is closed after the first line.
             System.IO.StreamReader sr = new System.IO.StreamReader(fileName, Encoding.GetEncoding(1252), false);
-            sr.Close();
-            sr = new System.IO.StreamReader(fileName,Encoding.GetEncoding(1252), false);
             line = sr.ReadLine();
             sr.Close();
             // Only the first line is used, and it must hold at least four ';'-separated fields or

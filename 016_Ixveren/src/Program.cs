@@ -88,12 +88,10 @@ namespace Ixveren
           }
           public bool enviaDadosEmp(string fileName, bool idClass){
                int tipo = 0;
-               // The reader is opened twice and only the second one is read; each is closed. Only
-               // the first line of the file is used. It must hold at least five ';'-separated
-               // fields (CNPJ;CEI;name;address;extra ID), or the indexing below throws to the caller.
+               // Only the first line of the file is used, and the reader is closed after it. It
+               // must hold at least five ';'-separated fields (CNPJ;CEI;name;address;extra ID), or
+               // the indexing below throws to the caller.
                StreamReader sr = new StreamReader(fileName,System.Text.Encoding.GetEncoding(1252),false);
-               sr.Close();
-               sr = new StreamReader(fileName,System.Text.Encoding.GetEncoding(1252),false);
                string linha = sr.ReadLine();
                sr.Close();
                string[] Valores = linha.Split(';');

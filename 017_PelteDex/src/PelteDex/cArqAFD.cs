@@ -57,19 +57,15 @@ namespace PelteDex
         {
             if (this._arquivo == null)
                 return;
+            StreamWriter arquivo = this._arquivo;
             try
             {
                 this.gravarRegistro((byte)tipo_registro_AFD.tipo_registro_trailer, this.montarTrailer());
-                this._arquivo.Close();
-            }
-            catch (Exception)
-            {
-                try { this._arquivo.Dispose(); } catch { }
-                throw;
             }
             finally
             {
                 this._arquivo = null;
+                arquivo.Close();
             }
         }
     }
