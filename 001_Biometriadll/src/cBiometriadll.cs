@@ -155,24 +155,24 @@ namespace Biometriadll
         #region Funções Externas
 
 
-        [DllImport("C:\\Windows\\system32\\UCBioBSP.dll", CallingConvention = CallingConvention.StdCall)]
+        [DllImport(_dllLocation, CallingConvention = CallingConvention.StdCall)]
         private static extern Int32 UCBioAPI_Init(out Int32 phandler);
 
 
-        [DllImport("C:\\Windows\\system32\\UCBioBSP.dll", CallingConvention = CallingConvention.StdCall)]
+        [DllImport(_dllLocation, CallingConvention = CallingConvention.StdCall)]
         private static extern UInt32 UCBioAPI_EnumerateDevice(Int32 handle, out UInt32 nNumDevice, out Int16[] nDeviceID, out ucbioapi_deviceinfoex[] m_DeviceInfoEx);
 
 
-        [DllImport("C:\\Windows\\system32\\UCBioBSP.dll", CallingConvention = CallingConvention.StdCall)]
+        [DllImport(_dllLocation, CallingConvention = CallingConvention.StdCall)]
         private static extern UInt32 UCBioAPI_OpenDevice(Int32 hHandle, Int16 nDeviceID);
 
-        [DllImport("C:\\Windows\\system32\\UCBioBSP.dll", CallingConvention = CallingConvention.StdCall)]
+        [DllImport(_dllLocation, CallingConvention = CallingConvention.StdCall)]
         private static extern UInt32 UCBioAPI_SC_ReadSerial(Int32 hHandle, out cartao pResultBuff, out ushort nResultLen, ushort wLed);
 
-        [DllImport("C:\\Windows\\system32\\UCBioBSP.dll", CallingConvention = CallingConvention.StdCall)]
+        [DllImport(_dllLocation, CallingConvention = CallingConvention.StdCall)]
         private static extern UInt32 UCBioAPI_Terminate(Int32 hHandle);
 
-        [DllImport("C:\\Windows\\system32\\UCBioBSP.dll", CallingConvention = CallingConvention.StdCall)]
+        [DllImport(_dllLocation, CallingConvention = CallingConvention.StdCall)]
         private static extern UInt32 UCBioAPI_CloseDevice(Int32 hHandle, Int16 nDeviceID);
 
 
@@ -509,19 +509,19 @@ namespace Biometriadll
             {
 
                 // Call UCBioBSP API's BioAPI_OpenDevice()
-                nRtn = (int)UCBioAPI_OpenDevice(handle, (short)19);
+                nRtn = (int)UCBioAPI_OpenDevice(handle, 19);
 
                 // Open device successfully.
                 if (nRtn == 0)
                 {
                     // This value is overwritten, because ReadSerial writes the result length into
                     // sSize.
-                    ushort sSize = (ushort)5; //Sempre usar 5 para número de cartão 
-                    ushort wLed = (ushort)0x0001;   // Ligar Led interno (0=Desligar,1=Ligado)       
+                    ushort sSize = 5; //Sempre usar 5 para número de cartão 
+                    ushort wLed = 0x0001;   // Ligar Led interno (0=Desligar,1=Ligado)       
 
                      cartao pResultBuff;
                     // Call UCBioBSP API's BioAPI_SC_ReadSerial()
-                    nRtn = (int)UCBioAPI_SC_ReadSerial(handle, out pResultBuff, out sSize, (UInt16)wLed);
+                    nRtn = (int)UCBioAPI_SC_ReadSerial(handle, out pResultBuff, out sSize, wLed);
 
                     // Read Serial successfully.
                     if (nRtn == 0)
@@ -538,13 +538,11 @@ namespace Biometriadll
                         val = (val + intToHexString(pResultBuff.cartaocod[1]));
 
 
-                        string codigorg = val;
-
                         string strbefore;
                         string strafter;
 
                         // Calculo para transformar codigo bin em numérico
-                        strbefore = codigorg.Substring(6, 2) + codigorg.Substring(4, 2) + codigorg.Substring(2, 2) + codigorg.Substring(0, 2) + codigorg.Substring(8, 2);
+                        strbefore = val.Substring(6, 2) + val.Substring(4, 2) + val.Substring(2, 2) + val.Substring(0, 2) + val.Substring(8, 2);
 
                         // Código convertido
                         strafter = (long.Parse(strbefore, System.Globalization.NumberStyles.HexNumber)).ToString("00000000000000");
