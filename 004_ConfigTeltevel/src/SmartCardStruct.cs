@@ -22,10 +22,10 @@ namespace ConfigTeltevel
         /// </summary>
         public void getSmartCardStructToFile(String filePath)
         {
-            SmartCardFileHandlerFacade smartCardFileHandlerToTest = new SmartCardFileHandlerFacade("YOUR-SMARTCARD-FILE-KEY");
+            SmartCardFileHandlerFacade smartCardFileHandler = new SmartCardFileHandlerFacade("YOUR-SMARTCARD-FILE-KEY");
             // If ReadFile throws, none of the assignments below run, so the earlier values stay in
             // place.
-            SmartCardProperties myCopyOfSmartCardProperties = smartCardFileHandlerToTest.ReadFile(filePath);
+            SmartCardProperties myCopyOfSmartCardProperties = smartCardFileHandler.ReadFile(filePath);
 
             SmartCardSector = myCopyOfSmartCardProperties.Setor;
             SmartCardBlockNumber = myCopyOfSmartCardProperties.Bloco;
