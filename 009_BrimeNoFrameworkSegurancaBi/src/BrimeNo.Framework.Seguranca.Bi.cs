@@ -59,7 +59,7 @@ namespace BrimeNo.Framework.Seguranca.Bi
             IPrincipal OriginalPrincipal = Thread.CurrentPrincipal;
             // Only the calling thread receives this principal; threads already running keep their
             // own.
-            Thread.CurrentPrincipal = (System.Security.Principal.IPrincipal)OPrincipal;
+            Thread.CurrentPrincipal = OPrincipal;
             return OriginalPrincipal;
         }
         public static void RestoreSecurityPrincipal(IPrincipal OriginalPrincipal)

@@ -69,8 +69,7 @@ namespace IxverenREP3 {
 
 		public static System.Drawing.Bitmap ByteToImage(byte[] blob) {
 			MemoryStream mStream = new MemoryStream();
-			byte[] pData = blob;
-			mStream.Write(pData, 0, Convert.ToInt32(pData.Length));
+			mStream.Write(blob, 0, blob.Length);
 			Bitmap Imagem = new Bitmap(mStream, false);
 			// The stream stays open: the bitmap reads from it for as long as it lives.
 			return Imagem;
