@@ -1,5 +1,4 @@
 using System;
-using ApplicationException = System.ApplicationException;
 
 namespace CYTAFEN.Exceptions
 {

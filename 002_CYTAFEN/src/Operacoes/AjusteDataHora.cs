@@ -40,9 +40,9 @@ namespace CYTAFEN.Operacoes
                         dtFormatado = dtFormatado.Substring(0, 2) + "/" + dtFormatado.Substring(2, 2) + "/" + dtFormatado.Substring(4, 4) + " " + dtFormatado.Substring(8, 2) + ":" + dtFormatado.Substring(10, 2) + ":00";
                         // Parsing with pt-BR keeps the day before the month, matching the order
                         // built above.
-                        CultureInfo us = CultureInfo.CreateSpecificCulture("pt-BR");
+                        CultureInfo ptBR = CultureInfo.CreateSpecificCulture("pt-BR");
                         DateTimeStyles style = new DateTimeStyles();
-                        if (!(DateTime.TryParse(dtFormatado, us, style, out dt)))
+                        if (!(DateTime.TryParse(dtFormatado, ptBR, style, out dt)))
                         {
                             dt = DateTime.Now;
                             Comunicador.Instance.LogEventos.AdicionarInformacao(string.Format("A data {0} não é válida. Equipamento: {1}", Comunicador.Instance.Parametros.DataHora, Comunicador.Instance.Parametros.NumeroSerie));
