@@ -9,7 +9,7 @@ using Xunit;
 public class CYTAFENTests
 {
     const string Serie = "00004003730012345";
-    readonly Programa p = new Programa("002_CYTAFEN", "CYTAFEN.exe");
+    readonly Programa p = new Programa("CYTAFEN", "CYTAFEN.exe");
     readonly string pen = Suplente.PastaTemp();
 
     int Rodar(params string[] args) => p.Rodar(new[] { "/nfr", Serie, "/log", p.Arquivo("log.txt") }.Concat(args).ToArray());
