@@ -1461,8 +1461,8 @@ namespace InneREPPlus
             {
                 parametro = lines[i].Split(';');
            
-                string templat1 = Convert.ToString(parametro[2]);
-                string templat2 = Convert.ToString(parametro[3]);
+                string templat1 = parametro[2];
+                string templat2 = parametro[3];
                 if (templat2 == "") templat2 = templat1;
 
 
