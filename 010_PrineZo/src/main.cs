@@ -656,7 +656,7 @@ namespace PrineZo
                         {
                             fim = true;
                             this.setLog(this.log, "Coleta concluída. " + Convert.ToString(registrosEnviados) + " registros de ponto recebidos.");
-                            this.setLog(this.log, "Ultimo NSR recebido: " + Convert.ToInt32(ret3));
+                            this.setLog(this.log, "Ultimo NSR recebido: " + ret3);
                         }
                     }
                     else
