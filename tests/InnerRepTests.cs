@@ -73,7 +73,7 @@ public class InneREPPlusTests
 
     public InneREPPlusTests()
     {
-        p = r.Programa("006_InneREPPlus", "InneREPPlus.exe");
+        p = r.Programa("InneREPPlus", "InneREPPlus.exe");
         Directory.CreateDirectory(p.Arquivo("dados"));
         File.WriteAllLines(p.Arquivo("dados/Empregador.top"), new[] { "1;12345678000199;123456789012;Empresa Ação Ltda;Rua das Flores, 10" }, Programa.Latin1);
         File.WriteAllLines(p.Arquivo("dados/Empregados.top"), new[] { "José da Silva Sauro Junior;012345678901;123;S;12;N;;i", "Maria;012345678902;124;N;4321;S;;i",
