@@ -211,7 +211,7 @@ public class PrineZoTests
 
     public PrineZoTests()
     {
-        p = r.Programa("010_PrineZo", "PrineZo.exe");
+        p = r.Programa("PrineZo", "PrineZo.exe");
         Directory.CreateDirectory(p.Arquivo("dados"));
         File.WriteAllLines(p.Arquivo("dados/Empregador.top"), new[] { "1;12345678000199;123456789012;Empresa Ação Ltda;12345678901" });
         File.WriteAllLines(p.Arquivo("dados/Config.top"), new[] { "1234;5678;2" });
