@@ -30,8 +30,7 @@ namespace Ixveren
             rep = new RepCid();
         }
         /// <summary>
-        /// Counts CRLF pairs, so a last line without a trailing CRLF is not counted; it also closes
-        /// the reader, which is why callers open the file again afterwards.
+        /// It closes the reader, which is why callers open the file again afterwards.
         /// </summary>
         private int contaLinha(System.IO.StreamReader sr)
         {
@@ -51,7 +50,7 @@ namespace Ixveren
             byte[] argBytes = new byte[str.Length];
             for (int i = 0; i <= str.Length - 1; i++)
             {
-                argBytes[i] = Convert.ToByte(Convert.ToChar(str[i]));
+                argBytes[i] = Convert.ToByte(str[i]);
             }
             return argBytes;
 

@@ -27,8 +27,7 @@ namespace ixverenIDClass
         }
 
         /// <summary>
-        /// Counts CRLF pairs, so a last line without a line ending is not counted, and the reader
-        /// is closed here, so callers must reopen the file.
+        /// The reader is closed here, so callers must reopen the file.
         /// </summary>
         int contaLinha(StreamReader sr)
         {
@@ -50,7 +49,7 @@ namespace ixverenIDClass
 
             for (int i = 0; i <= str.Length - 1; i++)
             {
-                a[i] = Convert.ToByte(Convert.ToChar(str[i]));
+                a[i] = Convert.ToByte(str[i]);
             }
             return a;
         }

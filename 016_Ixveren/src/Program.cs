@@ -36,9 +36,7 @@ namespace Ixveren
           }
 
           /// <summary>
-          /// Counts "\r\n" pairs rather than lines, so a last line with no line break is not
-          /// counted. "a\r\nb" gives 1. It also closes the reader, so callers must open the file
-          /// again before reading it.
+          /// It closes the reader, so callers must open the file again before reading it.
           /// </summary>
           private int contaLinha(StreamReader sr){
               // Lines end in CRLF or LF alone; a last line without an ending counts too.
