@@ -103,7 +103,6 @@ namespace ixverenIDClass
             bool ret = false;
             int tip = 0;
             StreamReader sr = new StreamReader(fileName, Encoding.GetEncoding(1252), false);
-            sr = new StreamReader(fileName, Encoding.GetEncoding(1252), false);
             String linha = sr.ReadLine();
             String[] campos = linha.Split(';');
                       
@@ -183,7 +182,7 @@ namespace ixverenIDClass
         public bool enviaDadosFunc(String fileName, ProgressBar pb)
         {
             bool ret = true;
-            bool ret1 = false; ;
+            bool ret1 = false;
             StreamReader file = new StreamReader(fileName, Encoding.GetEncoding(1252), false);
             pb.Value = 0;
             pb.Maximum = contaLinha(file);
