@@ -181,7 +181,7 @@ namespace InneREPPlus
 
 
 
-                return true; ;
+                return true;
 
 
             }
