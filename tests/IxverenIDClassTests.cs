@@ -9,7 +9,7 @@ public class IxverenIDClassTests
     readonly DispositivoCid d = new DispositivoCid();
     readonly Programa p;
 
-    public IxverenIDClassTests() { p = d.Programa("013_ixverenIDClass", "ixverenIDClass.exe"); }
+    public IxverenIDClassTests() { p = d.Programa("ixverenIDClass", "ixverenIDClass.exe"); }
 
     int Rodar(params string[] args) => p.Rodar(new[] { "N", "127.0.0.1", "1818", "0" }.Concat(args).ToArray());
 
