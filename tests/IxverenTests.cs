@@ -37,7 +37,7 @@ public class IxverenTests
     readonly DispositivoCid d = new DispositivoCid();
     readonly Programa p;
 
-    public IxverenTests() { p = d.Programa("005_Ixveren", "Ixveren.exe"); }
+    public IxverenTests() { p = d.Programa("Ixveren", "Ixveren.exe"); }
 
     string Log() => p.Log("IxverenControlID_");
 
