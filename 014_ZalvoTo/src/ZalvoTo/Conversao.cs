@@ -235,7 +235,7 @@ namespace ZalvoTo
              return (array[0] << 24) | ((array[1] & 0xFF) << 16) | ((array[2] & 0xFF) << 8) | (array[3] & 0xFF);
          else
              if (array.Length == 2)
-                 return ((int)(0) | ((array[0] & 0xFF) << 8) | (array[1] & 0xFF));
+                 return (((array[0] & 0xFF) << 8) | (array[1] & 0xFF));
              else
                  return 0;
 

@@ -295,28 +295,28 @@ namespace ZalvoTo
                         // Record layout from offset l: bytes 0–3 event number, 4–7 NSR, 8–12 PIS,
                         // 13 day, 14 month, 15–16 year, 17 hour, 18 minute.
                         l = Constantes.QTD_BYTES_MARCACAO * j;
-                        i = (0) + l;
-                        y = (4) + l;
+                        i = l;
+                        y = 4 + l;
                         marcacao.NumEvento = Conversao.ByteArrayToint(Conversao.copyOfRange(dados, i, y));
 
-                        i = (4) + l;//inicio
-                        y = (8) + l;//fim
+                        i = 4 + l;//inicio
+                        y = 8 + l;//fim
                         marcacao.Nsr = Conversao.ByteArrayToint(Conversao.copyOfRange(dados, i, y));
 
-                        i = (8) + l;//inicio
-                        y = (13) + l;//fim
+                        i = 8 + l;//inicio
+                        y = 13 + l;//fim
                         marcacao.PIS = Conversao.bytesPISToString(Conversao.copyOfRange(dados, i, y));
 
-                        i = (0) + l;//inicio
-                        y = (4) + l;//fim
+                        i = l;//inicio
+                        y = 4 + l;//fim
                         //dia
-                        marcacao.Data = Conversao.copyOfRange(dados, (13) + l, (14) + l)[0].ToString().PadLeft(2, '0') +
+                        marcacao.Data = Conversao.copyOfRange(dados, 13 + l, 14 + l)[0].ToString().PadLeft(2, '0') +
                         //mes
-                        Conversao.copyOfRange(dados, (14) + l, (15) + l)[0].ToString().PadLeft(2, '0') +
+                        Conversao.copyOfRange(dados, 14 + l, 15 + l)[0].ToString().PadLeft(2, '0') +
                         //ano
-                        Conversao.ByteArrayToint(Conversao.copyOfRange(dados, (15) + l, (17) + l)).ToString().PadLeft(4, '0');
-                        marcacao.Hora = Conversao.copyOfRange(dados, (17) + l, (18) + l)[0].ToString().PadLeft(2, '0') +
-                        Conversao.copyOfRange(dados, (18) + l, (19) + l)[0].ToString().PadLeft(2, '0');
+                        Conversao.ByteArrayToint(Conversao.copyOfRange(dados, 15 + l, 17 + l)).ToString().PadLeft(4, '0');
+                        marcacao.Hora = Conversao.copyOfRange(dados, 17 + l, 18 + l)[0].ToString().PadLeft(2, '0') +
+                        Conversao.copyOfRange(dados, 18 + l, 19 + l)[0].ToString().PadLeft(2, '0');
                         // Records with NSR 0 are ignored and are not counted as duplicates.
                         if (marcacao.Nsr > 0)
                         {
