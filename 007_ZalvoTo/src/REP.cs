@@ -488,9 +488,9 @@ namespace ZalvoTo
                 {                    
                     try
                     {
-                        int mes = 1; ;          
+                        int mes = 1;          
                         int dia = 1;
-                        int ano = 4095; ;
+                        int ano = 4095;
 
                         // Packing is month << 16, then day << 12, then the year in the low 12
                         // bits, so the year can be at most 4095. For example, 1, 1, 4095 gives
