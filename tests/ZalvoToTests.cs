@@ -8,7 +8,7 @@ using Xunit;
 public class ZalvoToTests : IDisposable
 {
     const string Chave = "000102030405060708090A0B0C0D0E0F";
-    readonly Programa p = new Programa("014_ZalvoTo", "ZalvoTo.exe");
+    readonly Programa p = new Programa("ZalvoTo", "ZalvoTo.exe");
     readonly string rep = Suplente.PastaTemp();
     readonly int porta = Suplente.PortaLivre();
     readonly Suplente relogio;
