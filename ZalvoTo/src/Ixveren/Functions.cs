@@ -97,8 +97,7 @@ namespace Ixveren
         public static Bitmap ByteToImage(byte[] blob)
         {
             MemoryStream mStream = new MemoryStream();
-            byte[] pData = blob;
-            mStream.Write(pData, 0, Convert.ToInt32(pData.Length));
+            mStream.Write(blob, 0, blob.Length);
             Bitmap bm = new Bitmap(mStream, false);
             mStream.Dispose();
             return bm;
