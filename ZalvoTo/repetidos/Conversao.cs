@@ -414,7 +414,7 @@ namespace ZalvoTo
             return sb.ToString();
         }
 
-        public static byte[] contactArray(byte[] a1, byte[] a2)
+        public static byte[] concatArray(byte[] a1, byte[] a2)
         {
             byte[] rv = new byte[a1.Length + a2.Length];
             a1.CopyTo(rv, 0);
@@ -441,7 +441,7 @@ namespace ZalvoTo
                 checksum ^= dados[i];
             }
 
-            dados = contactArray(dados, new byte[] { checksum });
+            dados = concatArray(dados, new byte[] { checksum });
 
             return dados;
         }
@@ -453,16 +453,16 @@ namespace ZalvoTo
                 byte[] cpf2;
                 byte[] dados;
                 dados = new byte[] { (byte)start, 0, 0, 0, 0, (byte)codigoComando };
-                dados = contactArray(dados, parametro);
-                dados = contactArray(dados, tamanho);
-                dados = contactArray(dados, cpfPis);
+                dados = concatArray(dados, parametro);
+                dados = concatArray(dados, tamanho);
+                dados = concatArray(dados, cpfPis);
                 cpf2 = dados;
                 dados = new byte[] { flag };
-                dados = contactArray(cpf2, dados);
+                dados = concatArray(cpf2, dados);
                 dados = calcularChecksum(dados);
                 cpf2 = dados;
                 dados = new byte[] { (byte)end };
-                dados = contactArray(cpf2, dados);
+                dados = concatArray(cpf2, dados);
 
                 return dados;
             }

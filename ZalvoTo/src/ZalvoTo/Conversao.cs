@@ -485,7 +485,7 @@ namespace ZalvoTo
         }
 
 
-        public static byte[] contactArray(byte[] a1, byte[] a2)
+        public static byte[] concatArray(byte[] a1, byte[] a2)
         {
 
             byte[] a3 = new byte[a1.Length + a2.Length];
@@ -523,7 +523,7 @@ namespace ZalvoTo
                 bcc = (byte)(bcc ^ dados[i]);
             }
 
-            dados = contactArray(dados, new byte[] { bcc });
+            dados = concatArray(dados, new byte[] { bcc });
 
             return dados;
 
@@ -537,12 +537,12 @@ namespace ZalvoTo
             {
 
                 byte[] pacote = new byte[]{(byte) start,0,0,0,0  , (byte)codigoComando};
-                pacote = contactArray(pacote, parametro);
-                pacote = contactArray(pacote, tamanho);
-                pacote = contactArray(pacote, cpfPis);
-                pacote = contactArray(pacote, new byte[] { flag });
+                pacote = concatArray(pacote, parametro);
+                pacote = concatArray(pacote, tamanho);
+                pacote = concatArray(pacote, cpfPis);
+                pacote = concatArray(pacote, new byte[] { flag });
                 pacote = calcularChecksum(pacote);
-               pacote = contactArray(pacote, new byte[] { (byte)end });
+               pacote = concatArray(pacote, new byte[] { (byte)end });
 
                 return pacote;
 
