@@ -129,12 +129,12 @@ namespace Ixveren
                     Application.DoEvents();
 
                     funcRep r = new funcRep(this);
-                    string tipo = args[1].ToString();
-                    string ip = args[2].ToString();
+                    string tipo = args[1];
+                    string ip = args[2];
                     // The five positional arguments are present (argc was checked above); an
                     // option's own values (args[6], args[7]) are read without checking.
                     int porta = int.Parse(args[3]);
-                    uint timeout = uint.Parse(args[4]);
+                    uint chave = uint.Parse(args[4]);
                     string opcao = args[5];
                     string login = "admin";
                     string senha = "admin";
@@ -167,7 +167,7 @@ namespace Ixveren
                         if (!Functions.PingHost(ip))
                             this.setLog("Equipamento (" + ip + ") não respondeu ao comando PING.");
 
-                        if (r.conecta(ip, porta, timeout, login, senha, isIDClass))
+                        if (r.conecta(ip, porta, chave, login, senha, isIDClass))
                         {
                             this.setLog("Conectado em " + ip + ":" + porta.ToString());
                             this.setLog("Recebendo informações do REP");
@@ -478,7 +478,7 @@ namespace Ixveren
                     else //cartao de memoria
                     {
                         // The "U" mode writes to a folder the user chooses instead of connecting;
-                        // ip, porta and timeout are still parsed above and must be valid numbers.
+                        // ip, porta and chave are still parsed above and must be valid numbers.
                         opcao = args[5];
                         string pendriveDrive = "";
                         try
