@@ -101,8 +101,8 @@ namespace ixverenIDClass
              fRep = new funcRep(IDClass);
 
 
-             String tipo = par[1].ToString();
-             String ip    = par[2].ToString();
+             String tipo = par[1];
+             String ip    = par[2];
 
              // Porta and chave are parsed even for the USB type, so that type still needs numeric
              // placeholders in positions 3 and 4.
@@ -111,7 +111,7 @@ namespace ixverenIDClass
 
              // Type "U" skips the network and writes user files to a removable drive; every other
              // type talks to the clock over TCP.
-             if (tipo != ("U"))
+             if (tipo != "U")
              {
                  if (!fRep.conecta(ip, porta, chave,login,password))
                  {
