@@ -2800,8 +2800,8 @@ namespace PelteDex
                 StringBuilder strRetorno = new StringBuilder();
 
                 strRetorno.Append(TipoDoc);
-                strRetorno.Append(doc.ToString("D".ToString() + 14));
-                strRetorno.Append(cei.ToString("D".ToString() + 12));
+                strRetorno.Append(doc.ToString("D14"));
+                strRetorno.Append(cei.ToString("D12"));
                 strRetorno.Append(temp.PadRight(150, ' '));
                 strRetorno.Append(Modelo.ToString("D" + 5));
                 strRetorno.Append(Fabricante.ToString("D" + 5));
