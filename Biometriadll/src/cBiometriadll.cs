@@ -185,7 +185,7 @@ namespace Biometriadll
         private static string intToHexString(UInt32 b)
         {
 
-            return padString(String.Format("{0}", b.ToString("X")));
+            return padString(b.ToString("X"));
 
         }
 
