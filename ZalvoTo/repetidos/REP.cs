@@ -16,7 +16,7 @@ namespace ZalvoTo
         private List<MarcacaoPonto> listaMarcacoes = new List<MarcacaoPonto>();
         private List<long> listaNSR = new List<long>();
         private Comunicacao tcpConn = null;
-        private int tentarivaCon = 1;
+        private int maxTentativasCon = 1;
 
         public string lastError = "";
 
@@ -368,7 +368,7 @@ namespace ZalvoTo
         }
 
         /// <summary>
-        /// Opens the shared tcpConn field, trying up to tentarivaCon times. That field is set to 1,
+        /// Opens the shared tcpConn field, trying up to maxTentativasCon times. That field is set to 1,
         /// so there is exactly one attempt. On success the status bar is updated. Callers must
         /// release the connection with FinalizaConn().
         /// </summary>
@@ -401,7 +401,7 @@ namespace ZalvoTo
                               + " " + e.Message);
                 }
                 TentativaCon++;
-            } while (TentativaCon <= tentarivaCon);
+            } while (TentativaCon <= maxTentativasCon);
             return false;
         }     
 
@@ -631,7 +631,7 @@ namespace ZalvoTo
             byte[] bytesEndereco;
             byte checksum;
 
-            if (empregador.tipoIdenticador == 1)
+            if (empregador.tipoIdentificador == 1)
             {
                 bytesTipoIdentificador = new byte[] { 1 };
             }

@@ -27,7 +27,7 @@ namespace ZalvoTo
         /// </summary>
         public List<Funcionario> lf = null;
         Comunicacao tcpConn = null;
-        int tentarivaCon = 1;
+        int maxTentativasCon = 1;
         public bool Blue671 = false;
         public REP(FrmPrincipal afrm)
         {
@@ -90,7 +90,7 @@ namespace ZalvoTo
                                                 Constantes.LER_MARCACAO,
                                                 Conversao.intToByteArray(nsrinicial, 4),
                                                 Conversao.intToByteArray(Constantes.TAMANHO_PACOTE_MARCACOES, 4),
-                                                new byte[6], 0, (byte)Constantes.END);
+                                                new byte[6], 0, Constantes.END);
 
                         byte[] respostaREP = tcpConn.Envia_e_recebe(bytes, DadosConexao.mDadosConexao.HASH);
                         if (respostaREP == null)
@@ -188,7 +188,7 @@ namespace ZalvoTo
                                             Constantes.LER_MARCACAO,
                                             new byte[] { bytesTotalPacotes[0], bytesTotalPacotes[1], bytestotalcoletado[0], bytestotalcoletado[1] },//4,
                                             new byte[] { 0, 0, 0, 0 },//4,
-                                            new byte[6], 69, (byte)Constantes.END);
+                                            new byte[6], 69, Constantes.END);
                                     // Every parsed packet is acknowledged with code 69 plus the
                                     // total and current packet numbers, and the device answers
                                     // with the next packet. A null reply ends the loop through
@@ -415,7 +415,7 @@ namespace ZalvoTo
                                                                 Conversao.getdata(),
                                                                 Conversao.gethorario(),
                                                                 Conversao.cpfToByte(DadosConexao.mDadosConexao.CPF),
-                                                                0, (byte)Constantes.END);
+                                                                0, Constantes.END);
 
                             byte[] respostaREP = tcpConn.Envia_e_recebe(bytes, DadosConexao.mDadosConexao.HASH);
                             if (respostaREP == null)
@@ -493,7 +493,7 @@ namespace ZalvoTo
                         byte[] bytes = Conversao.criarPacoteCabecalho(Constantes.START_PC,
                                                     Constantes.ENVIAR_HORARIO_VERAO,
                                                     bDiainicial, bytesTamanho, Conversao.cpfToByte(DadosConexao.mDadosConexao.CPF),
-                                                    0, (byte)Constantes.END);
+                                                    0, Constantes.END);
                         byte[] respostaREP = tcpConn.Envia_e_recebe(bytes, DadosConexao.mDadosConexao.HASH);
                         if (respostaREP == null)
                         {
@@ -535,7 +535,7 @@ namespace ZalvoTo
                                                             new byte[4],
                                                             new byte[4],
                                                             Conversao.cpfToByte(DadosConexao.mDadosConexao.CPF),
-                                                            0, (byte)Constantes.END);
+                                                            0, Constantes.END);
                         byte[] respostaREP = tcpConn.Envia_e_recebe(bytes, DadosConexao.mDadosConexao.HASH);
                         if (respostaREP == null)
                         {
@@ -604,7 +604,7 @@ namespace ZalvoTo
         {
             byte tipoIdentificador;
             // Any type other than 1 is sent as 2.
-            if (empregador.tipoIdenticador == 1)
+            if (empregador.tipoIdentificador == 1)
             {
                 tipoIdentificador = 1;
             }
@@ -618,7 +618,7 @@ namespace ZalvoTo
             byte[] razao = Conversao.stringToByteArray(empregador.razao, 150);
             byte[] endereco = Conversao.stringToByteArray(empregador.endereco, 100);
             bytesDadosEmpregador = Conversao.merge(new byte[][] { bytesDadosEmpregador, cpfcnpj, cei, razao, endereco, cpf });
-            byte checkSum = Conversao.getChecksum(Conversao.merge(new byte[][] { bytesDadosEmpregador, new byte[] { checkSumCabecalho, (byte)Constantes.END } }));
+            byte checkSum = Conversao.getChecksum(Conversao.merge(new byte[][] { bytesDadosEmpregador, new byte[] { checkSumCabecalho, Constantes.END } }));
             bytesDadosEmpregador = Conversao.merge(new byte[][] { bytesDadosEmpregador, new byte[] { checkSum } });
             return bytesDadosEmpregador;
         }
@@ -641,7 +641,7 @@ namespace ZalvoTo
                                                     Constantes.ENVIAR_EMPREGADOR,
                                                     new byte[] { 0, 0, 0, 1 },
                                                     new byte[4],
-                                                    cpf, 87, (byte)Constantes.END);
+                                                    cpf, 87, Constantes.END);
                         byte[] respostaREP = tcpConn.Envia_e_recebe(bytes, DadosConexao.mDadosConexao.HASH);
                         if (respostaREP == null)
                         {
@@ -655,7 +655,7 @@ namespace ZalvoTo
                                                     Constantes.ENVIAR_EMPREGADOR,
                                                     new byte[] { 0, 1, 0, 1 },
                                                     new byte[] { 0, 0, 1, 12 },
-                                                    cpf, 69, (byte)Constantes.END);
+                                                    cpf, 69, Constantes.END);
                             //recupera os bytes do checksum do cabecalho
                             byte checkSumCabecalho = bytes[bytes.Length - 2];
 
@@ -807,7 +807,7 @@ namespace ZalvoTo
                                                                Constantes.LER_FUNCIONARIO,
                                                                new byte[6],
                                                                new byte[2],
-                                                               new byte[6], 0, (byte)Constantes.END);
+                                                               new byte[6], 0, Constantes.END);
 
                         byte[] respostaREP = tcpConn.Envia_e_recebe(bytes, DadosConexao.mDadosConexao.HASH);
                         if (respostaREP == null)
@@ -872,7 +872,7 @@ namespace ZalvoTo
                                                                    Constantes.LER_FUNCIONARIO,
                                                                    new byte[] { bqtdregistros[0], bqtdregistros[1], bqtdregistrosatual[0], bqtdregistrosatual[1] },
                                                                    new byte[4],
-                                                                   new byte[6], 69, (byte)Constantes.END);
+                                                                   new byte[6], 69, Constantes.END);
                                     }
                                     else
                                     {
@@ -880,7 +880,7 @@ namespace ZalvoTo
                                                                  Constantes.LER_FUNCIONARIO,
                                                                  new byte[] { bqtdregistros[0], bqtdregistros[1], bqtdregistrosatual[0], bqtdregistrosatual[1] },
                                                                  new byte[4],
-                                                                 new byte[6], 150, (byte)Constantes.END);
+                                                                 new byte[6], 150, Constantes.END);
                                     }
                                     respostaREP = null;
                                     respostaREP = tcpConn.Envia_e_recebe(bytes, DadosConexao.mDadosConexao.HASH);
@@ -937,7 +937,7 @@ namespace ZalvoTo
             byte[] verificarDigital = new byte[1];//deve se setar o campo com 1 se for comparar com a digital, ou 0 se for comparar com o ID Bio.
             byte[] excluirFuncionario = new byte[1];//deve setar para 1 caso deseja excluir o funcionario, ou seta para 0
             byte[] pacote = Conversao.merge(new byte[][] {nome,pis,idBiometria,cartaoTeclado,codigo,mestre,senha,verificarDigital,excluirFuncionario,cpf });
-            byte checkSum = Conversao.getChecksum(Conversao.merge(new byte[][] { pacote, new byte[] { checkSumCabecalho, (byte)Constantes.END } }));
+            byte checkSum = Conversao.getChecksum(Conversao.merge(new byte[][] { pacote, new byte[] { checkSumCabecalho, Constantes.END } }));
             pacote = Conversao.merge(new byte[][] { pacote, new byte[] { checkSum } });
             return pacote;
         }
@@ -973,7 +973,7 @@ namespace ZalvoTo
 
             byte[] pacote = new byte[0];
             pacote = Conversao.merge(new byte[][] { nome, pis, idBiometria, cartaoTeclado, codigo, mestre, senha, verificarDigital, excluirFuncionario });
-            checkSumCabecalho = Conversao.getChecksum(Conversao.merge(new byte[][] { pacote, new byte[] { checkSumCabecalho, (byte)Constantes.END } }));
+            checkSumCabecalho = Conversao.getChecksum(Conversao.merge(new byte[][] { pacote, new byte[] { checkSumCabecalho, Constantes.END } }));
             pacote = Conversao.merge(new byte[][] { pacote, new byte[] { checkSumCabecalho } });
             return pacote;
         }
@@ -1024,7 +1024,7 @@ namespace ZalvoTo
                                                                             Constantes.ENVIAR_FUNCIONARIO,
                                                                             new byte[] { 0, 0, 0, 1 },
                                                                             new byte[4],
-                                                                            cpf, 120, (byte)Constantes.END);
+                                                                            cpf, 120, Constantes.END);
                                         byte[] respostaREP = tcpConn.Envia_e_recebe(bytes, DadosConexao.mDadosConexao.HASH);
 
                                         if (respostaREP != null)
@@ -1037,7 +1037,7 @@ namespace ZalvoTo
                                                                         Constantes.ENVIAR_FUNCIONARIO,
                                                                         new byte[] { 0, 1, 0, 1 },
                                                                         new byte[] { 0, 0, 0, 97 },
-                                                                        cpf, 69, (byte)Constantes.END);
+                                                                        cpf, 69, Constantes.END);
                                                 //recupera os bytes do checksum do cabecalho
                                                 byte checkSumCabecalho = bytesCabecalho[bytesCabecalho.Length - 2];
 
@@ -1183,7 +1183,7 @@ namespace ZalvoTo
                                                                             Constantes.ENVIAR_FUNCIONARIO,
                                                                             new byte[] { 0, 0, 0, 1 },
                                                                             new byte[4],
-                                                                            cpf, 87, (byte)Constantes.END);
+                                                                            cpf, 87, Constantes.END);
                                         
                                         byte[] respostaREP = tcpConn.Envia_e_recebe(bytes, DadosConexao.mDadosConexao.HASH);
                                         if (respostaREP != null)
@@ -1196,7 +1196,7 @@ namespace ZalvoTo
                                                                         Constantes.ENVIAR_FUNCIONARIO,
                                                                         new byte[] { 0, 1, 0, 1 },
                                                                         new byte[] { 0, 0, 0, 97 },
-                                                                        cpf, 69, (byte)Constantes.END);
+                                                                        cpf, 69, Constantes.END);
                                                 //recupera os bytes do checksum do cabecalho
                                                 byte checkSumCabecalho = bytes[Constantes.QTD_BYTES_CABECALHO_DADOS - 2];
 
@@ -1297,7 +1297,7 @@ namespace ZalvoTo
                         byte[] pis = Conversao.DecToBCD(f.pis, 6);
                         byte[] bytes = Conversao.criarPacoteCabecalho(Constantes.START_PC,
                                                             Constantes.LER_DIGITAL,
-                                                            pis, new byte[2], new byte[6], 0, (byte)Constantes.END);
+                                                            pis, new byte[2], new byte[6], 0, Constantes.END);
                         // Separate send and receive calls are used because one request is followed
                         // by several data packets.
                         tcpConn.enviaBuffer(bytes, DadosConexao.mDadosConexao.HASH);
@@ -1372,7 +1372,7 @@ namespace ZalvoTo
                                                             Constantes.LER_DIGITAL,
                                                             new byte[] { 0, 10, 0, (byte)(i) },
                                                             new byte[4],
-                                                            new byte[6], 69, (byte)Constantes.END);
+                                                            new byte[6], 69, Constantes.END);
                                         tcpConn.enviaBuffer(bytes, DadosConexao.mDadosConexao.HASH);
                                     }
                                     else
@@ -1458,7 +1458,7 @@ namespace ZalvoTo
                 corpo = Conversao.hexStringToByteArray(aux);
             }
 
-            checkSum = Conversao.getChecksum(Conversao.merge(new byte[][] { corpo, new byte[] { checkSumCabecalho, (byte)Constantes.END } }));
+            checkSum = Conversao.getChecksum(Conversao.merge(new byte[][] { corpo, new byte[] { checkSumCabecalho, Constantes.END } }));
             corpo = Conversao.merge(new byte[][] { corpo, new byte[] { checkSum } });
             return corpo;
         }
@@ -1489,7 +1489,7 @@ namespace ZalvoTo
                         byte[] Pis = Conversao.DecToBCD(f.pis, 6);
                         byte[] bytescf = Conversao.criarPacoteCabecalho(Constantes.START_PC,Constantes.ENVIAR_DIGITAL,
                             new byte[] { 0, 0, 0, (byte)qtdDigitais }, new byte[4], Pis,
-                            tamanho, (byte)Constantes.END);
+                            tamanho, Constantes.END);
                         // The header goes out in two writes: the first 16 bytes, then the rest
                         // inside a block padded with 0xFF.
                         byte[] bytes = Conversao.copyOfRange(bytescf, 0, 16);                        
@@ -1511,7 +1511,7 @@ namespace ZalvoTo
                                                             new byte[] { 0, (byte)(qtdDigitais), 0, (byte)i },
                                                             new byte[] { 0, 0, 3, 35 },
                                                             new byte[6],
-                                                            69, (byte)Constantes.END);
+                                                            69, Constantes.END);
                                 byte checkSumCabecalho = bytescf[bytescf.Length - 2];
                                 string digital = f.digitais[i - 1];
                                 byte[] bytesDadosDigital = criaPacoteDadosEnDigital(checkSumCabecalho, digital, DigitalAzul);
