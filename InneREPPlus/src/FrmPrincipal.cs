@@ -410,10 +410,10 @@ namespace InneREPPlus
             
 
             }
-            catch (Exception exeception)
+            catch (Exception ex)
             {
                 setStatus(true, "Erro de Comunicacao: ");
-                setLog(log, exeception.Message);
+                setLog(log, ex.Message);
 
             }
 

@@ -42,11 +42,10 @@ namespace InneREPPlus
 
         private void LerConfiguracoes()
         {
-            int retorno = 0;
             // The request must come before the getters, which read the data it fetched. Its return
-            // value is stored but never checked here, so on failure the labels get whatever the
-            // getters return.
-            retorno = innerRep.SolicitarConfiguracoesRep();
+            // value is never checked here, so on failure the labels get whatever the getters
+            // return.
+            innerRep.SolicitarConfiguracoesRep();
             lbiniverao.Text = innerRep.LerInicioHorarioVerao();
             lbfimverao.Text = innerRep.LerFimHorarioVerao();
             lbbarras.Text = innerRep.LerFormatoCartaoBarras();
@@ -56,8 +55,7 @@ namespace InneREPPlus
 
         private void LerEmpregador()
         {
-            int retorno = 0;
-            retorno = innerRep.SolicitarDadosEmpregador();
+            innerRep.SolicitarDadosEmpregador();
             lbrazao.Text = innerRep.LerRazaoSocial();
             // The CNPJ and CPF strings are joined with no separator into one label, so the label
             // shows whichever of the two the device returns, or both run together if both are set.
@@ -68,15 +66,13 @@ namespace InneREPPlus
 
         private void LerDataHora()
         {
-            int retorno = 0;
-            retorno = innerRep.SolicitarRelogio();
+            innerRep.SolicitarRelogio();
             lbrelogio.Text = innerRep.LerRelogio();
         }
 
         private void InformacoesREP()
         {
-            int retorno = 0;
-            retorno = innerRep.SolicitarInformacoesRep();
+            innerRep.SolicitarInformacoesRep();
             lblVersaoFW.Text = innerRep.LerVersaoFirmware();
             lblModeloBiometrico.Text = innerRep.LerModeloBiometrico();
             lblStatusRep.Text = innerRep.LerStatusRep();
@@ -99,8 +95,7 @@ namespace InneREPPlus
         /// </summary>
         void StatusPapel()
         {
-            int retorno = -1;
-            retorno = innerRep.SolicitarStatusPapel(); //Faz Solicitaçao de Status Papel
+            int retorno = innerRep.SolicitarStatusPapel(); //Faz Solicitaçao de Status Papel
 
             // Only a 0 return from the request is taken as a valid status; any other value leaves
             // the printer label showing the error text instead of reading a status code.
