@@ -969,10 +969,9 @@ namespace ZalvoTo
                 senha = Conversao.DecToBCD(funcionario.senha, 3);
             }
             byte[] verificarDigital = new byte[] { Convert.ToByte(funcionario.verificardigital) };
-            byte[] excluirFuncionario = new byte[] { Convert.ToByte(0) };//deve setar para 1 caso deseja excluir o funcionario, ou seta para 0
+            byte[] excluirFuncionario = new byte[] { 0 };//deve setar para 1 caso deseja excluir o funcionario, ou seta para 0
 
-            byte[] pacote = new byte[0];
-            pacote = Conversao.merge(new byte[][] { nome, pis, idBiometria, cartaoTeclado, codigo, mestre, senha, verificarDigital, excluirFuncionario });
+            byte[] pacote = Conversao.merge(new byte[][] { nome, pis, idBiometria, cartaoTeclado, codigo, mestre, senha, verificarDigital, excluirFuncionario });
             checkSumCabecalho = Conversao.getChecksum(Conversao.merge(new byte[][] { pacote, new byte[] { checkSumCabecalho, Constantes.END } }));
             pacote = Conversao.merge(new byte[][] { pacote, new byte[] { checkSumCabecalho } });
             return pacote;
