@@ -244,7 +244,6 @@ namespace Biometriadll
                             if (m_DeviceInfoEx[i].Name == "FOH02RF")
                             {
 
-                                nID = 0x00FF;
                                 // The device id is NameID in the low byte and Instance in the high
                                 // byte. For example, NameID 0x05 with Instance 1 gives 0x0105.
                                 nID = (Int16)(m_DeviceInfoEx[i].NameID + (m_DeviceInfoEx[i].Instance << 8));
