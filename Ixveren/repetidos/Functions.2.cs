@@ -19,7 +19,7 @@ namespace Ixveren
                // Index 0 is the executable path, so a match there returns 0. Returns -1 when the
                // argument is absent.
                String[] startParams = Environment.GetCommandLineArgs();
-               for (int i = 0; i <= startParams.ToList().Count -1; i++)
+               for (int i = 0; i <= startParams.Length -1; i++)
                {
                     if (Functions.comparaStr(startParams[i], p))
                     {
