@@ -323,11 +323,11 @@ namespace Ixveren
 
                                 this.setLog("Coletando registros");
                                 Application.DoEvents();
-                                int nsr;
-                                if (r.getAfd(args[6], int.Parse(args[7]), out nsr))
+                                int numRegistros;
+                                if (r.getAfd(args[6], int.Parse(args[7]), out numRegistros))
                                 {
-                                    this.setStatus(false, String.Format("Foram coletados {0} registros", nsr));
-                                    this.setLog(String.Format("Foram coletados {0} registros", nsr));
+                                    this.setStatus(false, String.Format("Foram coletados {0} registros", numRegistros));
+                                    this.setLog(String.Format("Foram coletados {0} registros", numRegistros));
                                 }
                                 else
                                 {

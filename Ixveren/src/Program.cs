@@ -309,11 +309,11 @@ namespace Ixveren
                          // scans the whole list, so its cost grows with the square of the user
                          // count.
                          while (rep.LerUsuario(out pis, out nome, out privilegio, out cartao, out senha, out senhaCracha, out codigo, out acesso)){
-                              Boolean insere = false;
+                              Boolean existe = false;
                               foreach (funcionario funcs in parr){
-                                   if (funcs.PIS == pis) insere = true;
+                                   if (funcs.PIS == pis) existe = true;
                               }
-                              if (!insere){
+                              if (!existe){
                                    funcionario func = new funcionario();
                                    func.PIS = pis;
                                    func.nome = nome;
@@ -377,11 +377,11 @@ namespace Ixveren
                          bool temImagem;
                          System.Collections.Generic.List<funcionario> parr = new System.Collections.Generic.List<funcionario>();
                          while (rep.iDClassFacial_LerUsuario(out pis, out nome, out codigo, out posicao, out cartao, out acesso, out posicao2, out temImagem)){
-                              Boolean insere = false;
+                              Boolean existe = false;
                               foreach (funcionario funcs in parr){
-                                   if (funcs.PIS == pis) insere = true;
+                                   if (funcs.PIS == pis) existe = true;
                               }
-                              if (!insere && temImagem){
+                              if (!existe && temImagem){
                                    funcionario func = new funcionario();
                                    func.PIS = pis;
                                    func.nome = nome;
@@ -599,11 +599,11 @@ namespace Ixveren
               bool result = true;
               pb.Value = 0;
               FileStream FUsers = new FileStream(pasta + "pedestres.dat", FileMode.Open);
-              BinaryReader right = new BinaryReader(FUsers);
+              BinaryReader ruser = new BinaryReader(FUsers);
               FileStream FDig = new FileStream(pasta + "digitais.dat", FileMode.Open);
               BinaryReader rdig = new BinaryReader(FDig);
-              System.Collections.Generic.IList<Controlid.CidUsuario> usuario = Controlid.RepCidUsbUserManagement.LerDados(right, rdig);
-              right.Close();
+              System.Collections.Generic.IList<Controlid.CidUsuario> usuario = Controlid.RepCidUsbUserManagement.LerDados(ruser, rdig);
+              ruser.Close();
               rdig.Close();
               pb.Maximum = usuario.Count;
               Controlid.CidUsuario aux = usuario.FirstOrDefault();
@@ -664,8 +664,8 @@ namespace Ixveren
                     }
                     // The template file is read again from the start for every user, so a PIS's
                     // templates are attached wherever they appear in it.
-                    StreamReader sw = new StreamReader(caminho,System.Text.Encoding.GetEncoding(1252),false);
-                    String buffer2 = sw.ReadLine();
+                    StreamReader srDig = new StreamReader(caminho,System.Text.Encoding.GetEncoding(1252),false);
+                    String buffer2 = srDig.ReadLine();
                     while (!String.IsNullOrEmpty(buffer2)){
                       try{
                         String [] dadosUser = buffer2.Split(';');
@@ -676,10 +676,10 @@ namespace Ixveren
                             }
                         }
                       }catch{}
-                      buffer2 = sw.ReadLine();
+                      buffer2 = srDig.ReadLine();
                     }
-                    sw.Close();
-                    sw = null;
+                    srDig.Close();
+                    srDig = null;
                   }
                }
                linha = sr.ReadLine();
