@@ -422,7 +422,7 @@ namespace ixverenIDClass
                 while (!(String.IsNullOrEmpty(linha)))
                 {
                     String[] campos = linha.Split(';');
-                    if (campos[0].ToUpper() == ("W"))
+                    if (campos[0].ToUpper() == "W")
                     {
                         CidUsuario cu = new CidUsuario();
                         if (frmPrincipal.comparaStr(campos[7], "N"))
@@ -453,7 +453,7 @@ namespace ixverenIDClass
                 pb.Value = pb.Maximum;
                 bw.Close();
                 bw1.Close();
-                if (File.Exists(pasta+"digitais.dat") == true)
+                if (File.Exists(pasta+"digitais.dat"))
                 {
                     File.Delete(pasta + "digitais.dat");
                 } 
