@@ -100,7 +100,7 @@ namespace PelteDex
                 // + 150 + 100 = 265.
                 byte[] Dados = new byte[265];
 
-                Dados[0] = 51;
+                Dados[0] = Defines.SEND_ALT_EMPREGADOR;
                 Dados[1] = (byte)TipoDoc;
 
                 byte[] DocAsByteArray = new byte[1];
@@ -152,7 +152,7 @@ namespace PelteDex
                 // biometric flag. 1 + 6 + 52 + 20 + 1 = 80.
                 byte[] Dados = new byte[80];
 
-                Dados[0] = 52;
+                Dados[0] = Defines.SEND_ALT_EMPREGADO;
 
                 byte[] PIS_AsByteArray = new byte[1];
 
@@ -198,7 +198,7 @@ namespace PelteDex
                 // Command 53 followed by the PIS in 6 BCD bytes.
                 byte[] Dados = new byte[7];
 
-                Dados[0] = 53;
+                Dados[0] = Defines.SEND_EXC_EMPREGADO;
 
                 byte[] PIS_AsByteArray = new byte[1];
 
@@ -419,7 +419,7 @@ namespace PelteDex
                 // Command 153 followed by the badge padded or cut to 20 bytes.
                 byte[] Pacote = new byte[21];
 
-                Pacote[0] = 153;
+                Pacote[0] = Defines.GET_EMPREGADO_PELO_CRACHA;
 
                 _funcoes.CopiarStringParaByteArray(Cracha, 20, Pacote, 1);
 
@@ -499,7 +499,7 @@ namespace PelteDex
                 // Command 55, same PIS-only layout as the employee deletion.
                 byte[] Dados = new byte[7];
 
-                Dados[0] = 55;
+                Dados[0] = Defines.SEND_EXC_BIO_EMPREGADO;
 
                 byte[] PIS_AsByteArray = new byte[1];
 
@@ -551,7 +551,7 @@ namespace PelteDex
             {
                 byte[] Pacote = new byte[1];
 
-                Pacote[0] = 56;
+                Pacote[0] = Defines.SEND_EXC_TODAS_BIO;
 
                 string ValorRetorno = string.Empty;
 
@@ -1177,7 +1177,7 @@ namespace PelteDex
 
                 byte[] bytes = new byte[9];
 
-                bytes[0] = 155;
+                bytes[0] = Defines.GET_INDEX;
 
                 // BitConverter uses the machine's byte order, which on the .NET Framework
                 // platforms this targets is little-endian. The same holds for every multi-byte
@@ -1439,7 +1439,7 @@ namespace PelteDex
             {
                 byte[] bytes = new byte[13]; // Índice = 12
 
-                bytes[0] = 151;
+                bytes[0] = Defines.GET_AFD;
 
                 Array.Copy(BitConverter.GetBytes(nsrAtual), 0, bytes, 1, 4);
 
@@ -1504,8 +1504,8 @@ namespace PelteDex
 
                 // Parameter 220 returns the header block (document, CEI, company name and serial;
                 // see FormatarDadosLerTipoCabecalho). It is not a member of eParamGetConfig, so it
-                // is sent as a raw byte. A failure here aborts before any output is created.
-                if (!LerConfiguracao(IP, Porta, Senha, (byte)220, ref empregador))
+                // is sent as its Defines code. A failure here aborts before any output is created.
+                if (!LerConfiguracao(IP, Porta, Senha, Defines.GET_CABECALHO, ref empregador))
                     return false;
 
                 cVerificacaoDados VerificarDados = new cVerificacaoDados();
@@ -1733,7 +1733,7 @@ namespace PelteDex
 
                 byte[] Msg = new byte[5];
 
-                Msg[0] = 152;
+                Msg[0] = Defines.GET_EMPREGADO;
 
                 Array.Copy(BitConverter.GetBytes(NSR), 0, Msg, 1, 4);
 
@@ -1837,7 +1837,7 @@ namespace PelteDex
 
                 byte[] Pacote = new byte[519]; // Biometria começa no índice 7
 
-                Pacote[0] = 54;
+                Pacote[0] = Defines.SEND_BIO_EMPREGADO;
 
                 Array.Copy(PIS_AsByteArray, 0, Pacote, 1, 6);
 
@@ -1899,7 +1899,7 @@ namespace PelteDex
 
                 byte[] Pacote = new byte[8];
 
-                Pacote[0] = 154;
+                Pacote[0] = Defines.GET_BIO_EMPREGADO;
 
                 Array.Copy(PIS_AsByteArray, 0, Pacote, 1, 6);
 
@@ -2566,8 +2566,8 @@ namespace PelteDex
 
         /// <summary>
         /// The reply echoes the requested parameter code in byte 0, and the value starts at byte 2.
-        /// Codes 220 and 114 are not in eParamGetConfig and are matched as literals. Any code not
-        /// handled here returns true and leaves Valor unchanged.
+        /// Codes 220 and 114 are not in eParamGetConfig and are matched by their Defines names.
+        /// Any code not handled here returns true and leaves Valor unchanged.
         /// </summary>
         private bool TratarRespostaDeLeitura(byte[] Pacote, ref string Valor)
         {
@@ -2638,9 +2638,9 @@ namespace PelteDex
                         return FormatarDadosLerTipoTamanho(Pacote, ref Valor);
                     case (byte)eParamGetConfig.NumeroSerieCompleto:
                         return FormatarDadosLerTipoNumeroSerieCompleto(Pacote, ref Valor);
-                    case 220:
+                    case Defines.GET_CABECALHO:
                         return FormatarDadosLerTipoCabecalho(Pacote, ref Valor);
-                    case 114:
+                    case Defines.GET_VERSAO:
                         return FormatarDadosLerTipoVersaoRevisao(Pacote, ref Valor);
                     default:
                         return true;
@@ -3532,21 +3532,21 @@ namespace PelteDex
                 case 254:
                     switch (Pacote[0])
                     {
-                        case 51:
+                        case Defines.SEND_ALT_EMPREGADOR:
                             ErrorException = new Exception("Os dados do Empregador são inválidos.");
                             break;
-                        case 52:
+                        case Defines.SEND_ALT_EMPREGADO:
                             ErrorException = new Exception("A Memória de Trabalho (MT) está cheia ou os dados do Empregado são inválidos.");
                             break;
-                        case 54:
+                        case Defines.SEND_BIO_EMPREGADO:
                             ErrorException = new Exception("Erro no envio de biometria.");
                             break;
-                        case 56:
+                        case Defines.SEND_EXC_TODAS_BIO:
                             ErrorException = new Exception("Ocorreu um erro na exclusão de todas as biometrias.");
                             break;
-                        case 153:
-                        case 154:
-                        case 155:
+                        case Defines.GET_EMPREGADO_PELO_CRACHA:
+                        case Defines.GET_BIO_EMPREGADO:
+                        case Defines.GET_INDEX:
                             return true;
                         default:
                             ErrorException = new Exception($"Erro desconhecido. Código={status}:{Pacote[0]}");
