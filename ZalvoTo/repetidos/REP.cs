@@ -368,8 +368,8 @@ namespace ZalvoTo
         }
 
         /// <summary>
-        /// Opens the shared tcpConn field, trying up to maxTentativasCon times. That field is set to 1,
-        /// so there is exactly one attempt. On success the status bar is updated. Callers must
+        /// Opens the shared tcpConn field, trying up to maxTentativasCon times. That field is set to
+        /// 1, so there is exactly one attempt. On success the status bar is updated. Callers must
         /// release the connection with FinalizaConn().
         /// </summary>
         private Boolean Conectar()

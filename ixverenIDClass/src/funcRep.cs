@@ -104,6 +104,7 @@ namespace ixverenIDClass
             int tip = 0;
             StreamReader sr = new StreamReader(fileName, Encoding.GetEncoding(1252), false);
             String linha = sr.ReadLine();
+            sr.Close();
             String[] campos = linha.Split(';');
                       
             String num = campos[0];

@@ -94,9 +94,8 @@ namespace PelteDex
 
                     // Grava os dados no arquivo de Log
                     sw.WriteLine(Registro);
-                    // Any failure in writing is swallowed and never reaches the caller; the file is
-                    // closed either way.
-                    sw.Close();
+                    // Any failure in writing is swallowed and never reaches the caller; the using
+                    // closes the file either way.
                 }
             }
             catch (System.Exception)
